@@ -4,7 +4,7 @@ using System.Collections;
 using System.Windows.Forms;
 using Microsoft.ApplicationBlocks.Data;
 using MySql.Data.MySqlClient;
-using CommLib;
+using RALNEZO.CommLib;
 using RALNEZO.Model;
 using RALNEZO.DBInterface;
 namespace RALNEZO.DBMysql

@@ -115,7 +115,7 @@ namespace RALNEZO.DBMysql
             int iMyRecNums = 0;
             IntPtr hBinFile = IntPtr.Zero;
             int pWay = 0;
-            int rv = CommLib.DCSH_SAE_Api.DCSHSAInitBINRead(seedsFilePath, ref hBinFile, ref iMyRecNums, ref pWay);
+            int rv = CommLib.DCSH_SAE_Api.DCSHSAInitBINRead(seedsFilePath, out hBinFile, out iMyRecNums, out pWay);
             if (rv != 0)
             {
                 return rv;

@@ -361,10 +361,10 @@ namespace RALNEZO.DBMysql
 			parms[9].Value			= "0";			// hex print mode
 			parms[10].Value			= "0";			// pcard mode
 			parms[11].Value			= "1";			// new pin mode
-			parms[12].Value			= info.bEnabled;// enable
+			parms[12].Value			= info.bEnabled ? "1" : "0";// enable
 			parms[13].Value			= "0";			// assigned
 			parms[14].Value			= "2";			// token type
-			parms[15].Value			= "";			// print mode
+			parms[15].Value			= "0";			// print mode
 			parms[16].Value			= info.chSecurityBlock;	// private data
 			parms[17].Value			= "2";			// db format
 			parms[18].Value			= "0";			// pin disabled
@@ -569,6 +569,7 @@ namespace RALNEZO.DBMysql
 				return;
 			try
 			{
+				info.iID				= Convert.ToInt32(reader["iID"]);
 				info.chSerialNum		= reader["chSerialNumber"].ToString();
 				int birthSecond			= Convert.ToInt32(reader["iBirth"]);
 				info.dateBirth			= Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(birthSecond).AddHours(-8);

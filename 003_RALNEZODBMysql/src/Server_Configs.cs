@@ -5,6 +5,7 @@ using Microsoft.ApplicationBlocks.Data;
 using MySql.Data.MySqlClient;
 using RALNEZO.Model;
 using RALNEZO.DBInterface;
+using RALNEZO.CommLib;
 
 namespace RALNEZO.DBMysql
 {

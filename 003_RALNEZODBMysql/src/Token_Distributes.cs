@@ -5,10 +5,10 @@ using System.Data;
 using System.Windows.Forms;
 using RALNEZO.Database.DBData;
 using Microsoft.ApplicationBlocks.Data;
-using DC.DBInterface;
-using DC.Model;
+using RALNEZO.DBInterface;
+using RALNEZO.Model;
 using MySql.Data.MySqlClient;
-using DC.CommLib;
+using RALNEZO.CommLib;
 
 namespace RALNEZO.DBMysql
 {

@@ -79,6 +79,7 @@ namespace RALNEZO.DBMysql
                                 token_Distribute = CreateToken_Distribute(sn, branchId);
                                 distributes.Insert(token_Distribute, cn);
                             }
+                            curWriteSum++;
                         }
                     }
 
