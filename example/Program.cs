@@ -7,8 +7,9 @@ using RALNEZO.DBMysql;
 namespace RALNEZO.Example
 {
 	/// <summary>
-	/// Example caller of the library on its MySQL back end: prints the server settings, the branches and the token count.
-	/// Usage: mono Example.exe "connection string"
+	/// Example caller of the library on its MySQL back end: prints the server settings and the branches, imports a DC
+	/// seed file when one is given, and prints the token count.
+	/// Usage: mono Example.exe "connection string" [seed file, secret key file [, branch]]
 	/// </summary>
 	class Program
 	{
@@ -16,7 +17,7 @@ namespace RALNEZO.Example
 		{
 			if (args.Length < 1)
 			{
-				Console.Error.WriteLine("usage: Example.exe \"connection string\"");
+				Console.Error.WriteLine("usage: Example.exe \"connection string\" [seed file, secret key file [, branch]]");
 				return 2;
 			}
 			SqlHelper.ConnectionString = args[0];
@@ -30,6 +31,14 @@ namespace RALNEZO.Example
 					row["chProcName"], row["iTcpPort"], row["chSMSAddress"], row["iSMSPort"], row["iNextTokencodeMode"]);
 			foreach (DataRow row in branches.GetAll().Rows)
 				Console.WriteLine("branch {0}: {1}", row["iBranchID"], row["chBranchName"]);
+			if (args.Length >= 3)
+			{
+				IDC_Tokens dcTokens = new DC_Tokens();
+				int totalSum = 0, curSum = 0, curWriteSum = 0;
+				int rv = dcTokens.ImportSeeds(args[1], args[2], "0", "", "000000", args.Length > 3 ? args[3] : "",
+					ref totalSum, ref curSum, ref curWriteSum);
+				Console.WriteLine("import: code {0}, {1} records, {2} read, {3} written", rv, totalSum, curSum, curWriteSum);
+			}
 			Console.WriteLine("tokens: {0}", stats.Get_TokenCount());
 			return 0;
 		}
