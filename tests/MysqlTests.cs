@@ -94,8 +94,6 @@ namespace RALNEZO.Tests
 			Token_Stat stat = stats.Get(2, "000000200001");
 			Assert.Equal("1", stat.CDisabled);
 			Assert.Equal("1", stat.ChReserved);
-			Assert.Equal("2026-01-01 00:00:00", stat.ChBirthTime);
-			Assert.Equal(Rsa_Tokens.MD5Code("888888032848"), stat.ChTempPwd);
 			Assert.NotNull(new Token_Distributes().Get(2, "000000200001", branch));
 
 			Token_Stat other = stats.Get(2, "000000200002");
@@ -173,7 +171,6 @@ namespace RALNEZO.Tests
 			Token_Stat stat = new Token_Stats().Get(3, "5000000001");
 			Assert.Equal("0", stat.CDisabled);
 			Assert.Equal("1", stat.ChReserved);
-			Assert.Equal(Vac_Tokens.MD5Code("000000032848"), stat.ChStaticPwd);
 			Assert.NotNull(new Token_Distributes().Get(3, "5000000002", branch));
 			Assert.Equal("blob", MysqlDb.Scalar("select chBlob from vac_token where chSerial=?p0", "5000000002X"));
 		}

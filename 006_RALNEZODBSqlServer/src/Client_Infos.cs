@@ -95,13 +95,13 @@ namespace RALNEZO.DBSqlServer
         /// <returns></returns>
         protected int Insert(Client_Info info, SqlConnection cn)
         {
-            int result = const_value.RET_SUCCESS;
+            int result = (int)ErrorCode.E_SUCCESS;
 
             //判断此记录是否存在
             Client_Info instance = Get(info);
             if (instance != null)
             {
-                return const_value.RET_CLIENT_INFO_EXIST;
+                return (int)ErrorCode.E_ELEMENT_EXISTED;
             }
 
             SqlParameter[] parameters = new SqlParameter[27];
@@ -173,13 +173,13 @@ namespace RALNEZO.DBSqlServer
                 }
                 if (tmpCount <= 0)
                 {
-                    result = const_value.RET_DB_OP_FAILED;
+                    result = (int)ErrorCode.E_UPDATE_FAILED;
                 }
                 return result;
             }
             catch
             {
-                return const_value.RET_DB_OP_EXCEPTION;
+                return (int)ErrorCode.E_DB;
             }
         }
 
@@ -253,10 +253,10 @@ namespace RALNEZO.DBSqlServer
         /// <returns></returns>
         public int Delete(Client_Info clientinfo)
         {
-            int result = const_value.RET_SUCCESS;
+            int result = (int)ErrorCode.E_SUCCESS;
             if (clientinfo == null)
             {
-                return result = const_value.RET_SUCCESS;
+                return result = (int)ErrorCode.E_SUCCESS;
             }
 
             SqlParameter[] parameters = new SqlParameter[1];
@@ -267,13 +267,13 @@ namespace RALNEZO.DBSqlServer
                 int tmpCount = SqlHelper.ExecuteNonQuery(SqlHelper.ConnectionString, CommandType.Text, SQL_CLIENT_INFO_DELETE, parameters);
                 if (tmpCount <= 0)
                 {
-                    result = const_value.RET_DB_OP_FAILED;
+                    result = (int)ErrorCode.E_UPDATE_FAILED;
                 }
                 return result;
             }
             catch (Exception e)
             {
-                return const_value.RET_DB_OP_EXCEPTION;
+                return (int)ErrorCode.E_DB;
             }
         }
 

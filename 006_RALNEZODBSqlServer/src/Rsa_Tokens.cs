@@ -494,6 +494,7 @@ namespace RALNEZO.DBSqlServer
         return;
       try
       {
+        info.iID = Convert.ToInt32(reader["iID"]);
         info.chSerialNum = reader["chSerialNumber"].ToString();
         info.dateBirth = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds((double) Convert.ToInt32(reader["iBirth"])).AddHours(-8.0);
         info.dateDeath = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds((double) Convert.ToInt32(reader["iDeath"])).AddHours(-8.0);

@@ -60,11 +60,11 @@ namespace RALNEZO.DBSqlServer
         /// <returns></returns>
         public int Update(Server_Config info)
         {
-            int result = const_value.RET_SUCCESS;
+            int result = (int)ErrorCode.E_SUCCESS;
 
             if (info == null)
             {
-                return (const_value.RET_SERVER_CONFIG_INVALID);
+                return ((int)ErrorCode.E_PARAM_NULL);
             }
 
             SqlParameter[] parameters = new SqlParameter[4];
@@ -82,13 +82,13 @@ namespace RALNEZO.DBSqlServer
                 int tmpCount = SqlHelper.ExecuteNonQuery(SqlHelper.ConnectionString, CommandType.Text, SQL_SERVER_CONFIG_UPDATE, parameters);
                 if (tmpCount <= 0)
                 {
-                    result = const_value.RET_DB_OP_FAILED;
+                    result = (int)ErrorCode.E_UPDATE_FAILED;
                 }
                 return result;
             }
             catch
             {
-                return const_value.RET_DB_OP_EXCEPTION;
+                return (int)ErrorCode.E_DB;
             }
 
         }

@@ -39,7 +39,7 @@ namespace RALNEZO.DBSqlServer
                     foreach (RALNEZO.Model.Token_Distribute token_Distribute in token_Distributes)
                     {
                         iResult = Insert(token_Distribute, cn);
-                        if (iResult == const_value.RET_SUCCESS)
+                        if (iResult == (int)ErrorCode.E_SUCCESS)
                         {
                             curWriteSum++;
                         }
@@ -72,7 +72,7 @@ namespace RALNEZO.DBSqlServer
         /// <returns></returns>
         public int Insert(Token_Distribute info, SqlConnection cn)
         {
-            int result = const_value.RET_SUCCESS;
+            int result = (int)ErrorCode.E_SUCCESS;
 
             SqlParameter[] parameters = new SqlParameter[8];
 
@@ -107,14 +107,14 @@ namespace RALNEZO.DBSqlServer
                 }
                 if (tmpCount <= 0)
                 {
-                    result = const_value.RET_DB_OP_FAILED;
+                    result = (int)ErrorCode.E_UPDATE_FAILED;
                 }
                 return result;
             }
             catch (Exception e)
             {
                 MyLog.Log("Insert data to token_distribute error:" + e.Message);
-                return const_value.RET_DB_OP_EXCEPTION;
+                return (int)ErrorCode.E_DB;
             }
         }
 

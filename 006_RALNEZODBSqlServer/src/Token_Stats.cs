@@ -3,10 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using DC.DBInterface;
-using DC.Model;
+using RALNEZO.DBInterface;
+using RALNEZO.Model;
 using Microsoft.ApplicationBlocks.Data;
-using DC.CommLib;
+using RALNEZO.CommLib;
 using System.Windows.Forms;
 
 namespace RALNEZO.DBSqlServer
@@ -16,7 +16,7 @@ namespace RALNEZO.DBSqlServer
     /// either come back as result codes or show a message box and close the application, depending
     /// on the method.
     /// </summary>
-    class Token_Stats : DC.DBInterface.IToken_Stats
+    public class Token_Stats : RALNEZO.DBInterface.IToken_Stats
     {
         protected const string SQL_TOKEN_STAT_INSERT = "insert into token_stat(iEngineID,chTokenSN,iTokenType,iBindCount,cDestroyed,chDestroyedTime,cDisabled,chDisabledTime,cLost,chLostTime,cLock,chLockTime,chStaticPwd,cTempEnabled,chTempPwd,iErrorCounts,chServiceCode,chBirthTime,chDeathTime,chImportTime,chReserved) values(@iEngineID,@chTokenSN,@iTokenType,@iBindCount,@cDestroyed,@chDestroyedTime,@cDisabled,@chDisabledTime,@cLost,@chLostTime,@cLock,@chLockTime,@chStaticPwd,@cTempEnabled,@chTempPwd,@iErrorCounts,@chServiceCode,@chBirthTime,@chDeathTime,@chImportTime,@chReserved)";
         protected const string SQL_TOKEN_STAT_UPDATE = "update token_stat set iEngineID=@iEngineID,chTokenSN=@chTokenSN,iTokenType=@iTokenType,iBindCount=@iBindCount,cDestroyed=@cDestroyed,chDestroyedTime=@chDestroyedTime,cDisabled=@cDisabled,chDisabledTime=@chDisabledTime,cLost=@cLost,chLostTime=@chLostTime,cLock=@cLock,chLockTime=@chLockTime,chStaticPwd=@chStaticPwd,cTempEnabled=@cTempEnabled,chTempPwd=@chTempPwd,iErrorCounts=@iErrorCounts,chServiceCode=@chServiceCode,chBirthTime=@chBirthTime,chDeathTime=@chDeathTime,chImportTime=@chImportTime,chReserved=@chReserved where iEngineID=@iEngineID and chTokenSN=@chTokenSN";

@@ -62,19 +62,20 @@ namespace RALNEZO.DBSqlServer
                     {
                         serial = vac_token.chSerial.Substring(0, 10);
                         iDBInsert = Insert(vac_token, cn);
-                    }
 
-                    if (iDBInsert == const_value.RET_SUCCESS)
-                    {
-                        //将token_state的值加入数据库
-                        tkState = CreateTokenStat(serial, isDisable, tempPassword, assignTO);
-                        ts.Insert(tkState, cn);
-
-                        //导入后分配token到私有私钥列表
-                        if (branchId > 0)
+                        if (iDBInsert == (int)ErrorCode.E_SUCCESS)
                         {
-                            td = CreateToken_Distribute(serial, branchId);
-                            tkd.Insert(td, cn);
+                            //将token_state的值加入数据库
+                            tkState = CreateTokenStat(serial, isDisable, tempPassword, assignTO);
+                            ts.Insert(tkState, cn);
+
+                            //导入后分配token到私有私钥列表
+                            if (branchId > 0)
+                            {
+                                td = CreateToken_Distribute(serial, branchId);
+                                tkd.Insert(td, cn);
+                            }
+                            curWriteSum++;
                         }
                     }
                     cn.Close();
@@ -94,7 +95,7 @@ namespace RALNEZO.DBSqlServer
         /// <returns></returns>
         public int Insert(Vac_Token info, SqlConnection cn)
         {
-            int result = const_value.RET_SUCCESS;
+            int result = (int)ErrorCode.E_SUCCESS;
             SqlParameter[] parameters = new SqlParameter[6];
             parameters[0] = new SqlParameter("@chSerial", SqlDbType.VarChar, 11);
             parameters[0].Value = info.chSerial.ToString();
@@ -128,14 +129,14 @@ namespace RALNEZO.DBSqlServer
                 }
                 if (tmpCount <= 0)
                 {
-                    result = const_value.RET_DB_OP_FAILED;
+                    result = (int)ErrorCode.E_UPDATE_FAILED;
                 }
                 return result;
             }
             catch (Exception e)
             {
                 MyLog.Log("Insert data to vac_token error:" + e.Message);
-                return const_value.RET_DB_OP_EXCEPTION;
+                return (int)ErrorCode.E_DB;
             }
         }
 
