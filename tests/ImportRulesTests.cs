@@ -1,4 +1,5 @@
 extern alias sqlserver;
+extern alias oracle;
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -20,6 +21,7 @@ namespace RALNEZO.Tests
 		{
 			{ new RALNEZO.DBMysql.Rsa_Tokens(), "032848" },
 			{ new sqlserver::RALNEZO.DBSqlServer.Rsa_Tokens(), "032848" },
+			{ new oracle::RALNEZO.DBOracle.Rsa_Tokens(), "032848" },
 		};
 
 		public static TheoryData<IVac_Tokens, string> VacBackEnds = new TheoryData<IVac_Tokens, string>
@@ -32,6 +34,7 @@ namespace RALNEZO.Tests
 		{
 			{ new RALNEZO.DBMysql.DC_Tokens(), "STATIC_PASSWORD_PLACEHOLDER" },
 			{ new sqlserver::RALNEZO.DBSqlServer.DC_Tokens(), "032848" },
+			{ new oracle::RALNEZO.DBOracle.DC_Tokens(), "032848" },
 		};
 
 		static string Md5(string text)

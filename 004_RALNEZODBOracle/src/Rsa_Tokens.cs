@@ -5,7 +5,6 @@ using Microsoft.ApplicationBlocks.Data.Oracle;
 using System.Data.OracleClient;
 using System.Windows.Forms;
 
-using RALNEZO.DatabaseInfo;
 using RALNEZO.Database.DBData;
 using RALNEZO.CommLib;
 using RALNEZO.DBInterface;
@@ -298,13 +297,13 @@ namespace RALNEZO.DBOracle
                     count = SqlHelper.ExecuteNonQuery(cn, CommandType.Text, SQL_TOKEN_INSERT, parameters);
 
 				if(count <= 0)
-					result = (int)ResultCode.InsertError;
+					result = (int)ErrorCode.DB_INSERT;
 
 				return result;
 			}
 			catch(Exception)
 			{
-				return (int)ResultCode.ServError;
+				return (int)ErrorCode.DB;
 			}
 		}
         public int getSeconds(string date1,string date2)
@@ -366,7 +365,7 @@ namespace RALNEZO.DBOracle
 			parameters[14].Value = "2";
 
 			parameters[15] =	new OracleParameter("cPrnMode", OracleType.VarChar, 1);
-			parameters[15].Value = "";
+			parameters[15].Value = "0";
 
 			parameters[16] =	new OracleParameter("chPrivateData", OracleType.VarChar, 244);
 			parameters[16].Value =  info.chSecurityBlock;
@@ -399,13 +398,13 @@ namespace RALNEZO.DBOracle
 			{
 				int count = SqlHelper.ExecuteNonQuery(SqlHelper.ConnectionString, CommandType.Text, SQL_TOKEN_UPDATE, parameters);
 				if(count <= 0)
-					result = (int)ResultCode.InsertError;
+					result = (int)ErrorCode.DB_INSERT;
 
 				return result;
 			}
 			catch
 			{
-				return (int)ResultCode.ServError;
+				return (int)ErrorCode.DB;
 			}
 
 		}
@@ -541,13 +540,13 @@ namespace RALNEZO.DBOracle
                     count = SqlHelper.ExecuteNonQuery(cn, CommandType.Text, SQL_TOKEN_DELETE, parameters);
 
 				if(count <= 0)
-					result = (int)ResultCode.InsertError;
+					result = (int)ErrorCode.DB_INSERT;
 
 				return result;
 			}
 			catch
 			{
-				return (int)ResultCode.ServError;
+				return (int)ErrorCode.DB;
 			}
 
 		}
@@ -590,6 +589,7 @@ namespace RALNEZO.DBOracle
 
 			try
 			{				
+			    info.iID = Convert.ToInt32(reader["iID"]);
 			    info.chSerialNum = reader["chSerialNumber"].ToString();// chSerialNumber
                 int seconds = Convert.ToInt32(reader["iBirth"]);
                 info.dateBirth = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(seconds).AddHours(-8);
