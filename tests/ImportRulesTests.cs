@@ -1,5 +1,6 @@
 extern alias sqlserver;
 extern alias oracle;
+extern alias db2;
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -22,12 +23,14 @@ namespace RALNEZO.Tests
 			{ new RALNEZO.DBMysql.Rsa_Tokens(), "032848" },
 			{ new sqlserver::RALNEZO.DBSqlServer.Rsa_Tokens(), "032848" },
 			{ new oracle::RALNEZO.DBOracle.Rsa_Tokens(), "032848" },
+			{ new db2::RALNEZO.DBDB2.Rsa_Tokens(), "SALT_PLACEHOLDER" },
 		};
 
 		public static TheoryData<IVac_Tokens, string> VacBackEnds = new TheoryData<IVac_Tokens, string>
 		{
 			{ new RALNEZO.DBMysql.Vac_Tokens(), "032848" },
 			{ new sqlserver::RALNEZO.DBSqlServer.Vac_Tokens(), "032848" },
+			{ new db2::RALNEZO.DBDB2.Vac_Tokens(), "032848" },
 		};
 
 		public static TheoryData<IDC_Tokens, string> DcBackEnds = new TheoryData<IDC_Tokens, string>
@@ -35,6 +38,7 @@ namespace RALNEZO.Tests
 			{ new RALNEZO.DBMysql.DC_Tokens(), "STATIC_PASSWORD_PLACEHOLDER" },
 			{ new sqlserver::RALNEZO.DBSqlServer.DC_Tokens(), "032848" },
 			{ new oracle::RALNEZO.DBOracle.DC_Tokens(), "032848" },
+			{ new db2::RALNEZO.DBDB2.DC_Tokens(), "032848" },
 		};
 
 		static string Md5(string text)

@@ -341,13 +341,13 @@ namespace RALNEZO.DBDB2
 			paras[11] = new DB2Parameter("@cNewPin",DB2Type.Char, 1);
 			paras[11].Value = "1";
 			paras[12] = new DB2Parameter("@cEnabled",DB2Type.Char, 1);
-			paras[12].Value = info.bEnabled;
+			paras[12].Value = info.bEnabled ? "1" : "0";
 			paras[13] = new DB2Parameter("@cAssigned",DB2Type.Char, 1);
 			paras[13].Value = "0";
 			paras[14] = new DB2Parameter("@cTokenType",DB2Type.Char, 1);
 			paras[14].Value = "2";
 			paras[15] = new DB2Parameter("@cPrnMode",DB2Type.Char, 1);
-			paras[15].Value = "";
+			paras[15].Value = "0";
 			paras[16] = new DB2Parameter("@chPrivateData",DB2Type.Char, 244);
 			paras[16].Value = info.chSecurityBlock;
 			paras[17] = new DB2Parameter("@cDbFormat",DB2Type.Char, 1);
@@ -546,6 +546,7 @@ namespace RALNEZO.DBDB2
 			if(reader ==null)  return;
 			try
 			{
+				info.iID = Convert.ToInt32(reader["iID"]);
 				info.chSerialNum = reader["chSerialNumber"].ToString();
 				int bt = Convert.ToInt32(reader["iBirth"]);
 				info.dateBirth = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(bt).AddHours(-8);

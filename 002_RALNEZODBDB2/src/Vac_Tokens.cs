@@ -53,20 +53,19 @@ namespace RALNEZO.DBDB2
                     {
                         strTokenSn = info.chSerial.Substring(0, 10);
                         iErrorflag = Insert(info, cn);
-                    }
-                    if (iErrorflag == 0)
-                    {
-                        tokenStatsInfo = CreateTokenStat(strTokenSn, isDisable, tempPassword, assignTO);
-                                                
-                        objToken_Stats.Insert(tokenStatsInfo, cn);
-
-                        if (iBranchId > 0)
+                        if (iErrorflag == 0)
                         {
-                            tokenDistributeInfo = CreateToken_Distribute(strTokenSn, iBranchId);
-                            objToken_Distributes.Insert(tokenDistributeInfo, cn);
-                        }
+                            tokenStatsInfo = CreateTokenStat(strTokenSn, isDisable, tempPassword, assignTO);
 
-                        
+                            objToken_Stats.Insert(tokenStatsInfo, cn);
+
+                            if (iBranchId > 0)
+                            {
+                                tokenDistributeInfo = CreateToken_Distribute(strTokenSn, iBranchId);
+                                objToken_Distributes.Insert(tokenDistributeInfo, cn);
+                            }
+                            curWriteSum++;
+                        }
                     }
                     cn.Close();
                 }
