@@ -1,6 +1,7 @@
 extern alias sqlserver;
 extern alias oracle;
 extern alias db2;
+extern alias access;
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -24,6 +25,7 @@ namespace RALNEZO.Tests
 			{ new sqlserver::RALNEZO.DBSqlServer.Rsa_Tokens(), "032848" },
 			{ new oracle::RALNEZO.DBOracle.Rsa_Tokens(), "032848" },
 			{ new db2::RALNEZO.DBDB2.Rsa_Tokens(), "SALT_PLACEHOLDER" },
+			{ new access::RALNEZO.DBAccess.Rsa_Tokens(), "032848" },
 		};
 
 		public static TheoryData<IVac_Tokens, string> VacBackEnds = new TheoryData<IVac_Tokens, string>
@@ -39,6 +41,7 @@ namespace RALNEZO.Tests
 			{ new sqlserver::RALNEZO.DBSqlServer.DC_Tokens(), "032848" },
 			{ new oracle::RALNEZO.DBOracle.DC_Tokens(), "032848" },
 			{ new db2::RALNEZO.DBDB2.DC_Tokens(), "032848" },
+			{ new access::RALNEZO.DBAccess.DC_Tokens(), "SALT_PLACEHOLDER" },
 		};
 
 		static string Md5(string text)

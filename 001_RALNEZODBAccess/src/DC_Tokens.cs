@@ -103,7 +103,7 @@ namespace RALNEZO.DBAccess
             IntPtr p = new IntPtr();
             int nFileType = 0;
             //诊断分段载入Token的情况
-            errorCode = DCSH_SAE_Api.DCSHSAInitBINRead(seedsFilePath, ref p, ref nbrec, ref nFileType);
+            errorCode = DCSH_SAE_Api.DCSHSAInitBINRead(seedsFilePath, out p, out nbrec, out nFileType);
 
             if (errorCode == 0)
             {

@@ -345,7 +345,7 @@ namespace RALNEZO.DBAccess
 			prms[14] = new OleDbParameter("@cTokenType", OleDbType.VarChar,1);
 			prms[14].Value = "2";
 			prms[15] = new OleDbParameter("@cPrnMode", OleDbType.VarChar,1);
-			prms[15].Value = "";
+			prms[15].Value = "0";
 			prms[16] = new OleDbParameter("@chPrivateData", OleDbType.VarChar,244);
 			prms[16].Value = info.chSecurityBlock;
 			prms[17] = new OleDbParameter("@cDbFormat", OleDbType.VarChar,1);
@@ -570,6 +570,7 @@ namespace RALNEZO.DBAccess
 			if(reader == null) return;
 			try
 			{
+				info.iID = Convert.ToInt32(reader["iID"]);
 				info.chSerialNum = reader["chSerialNumber"].ToString();
 				int ibirth = Convert.ToInt32(reader["iBirth"]);
 				info.dateBirth = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(ibirth).AddHours(-8);
