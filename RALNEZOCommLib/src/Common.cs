@@ -8,7 +8,7 @@ namespace RALNEZO.CommLib
 		/// Token codes (serial numbers) are stored as 12 characters; shorter ones are padded with leading zeros
 		/// so that they compare as text in serial order.
 		/// </summary>
-		public const int TokenCodeLength = 12;
+		private const int TokenCodeLength = 12;
 
 		public static string FormTokenCode(string tokenSerial)
 		{

@@ -19,12 +19,12 @@ namespace RALNEZO.CommLib
 	/// </summary>
 	public class DCSH_SAE_Api
 	{
-		public const int DCSH_SEEDFILE_ERROR = 1;	// 种子文件不存在或格式错误
-		public const int DCSH_KEY_ERROR = 2;		// 密钥文件不存在或密钥不能解密
-		public const int DCSH_PARAM_ERROR = 3;		// 参数错误
+		private const int DCSH_SEEDFILE_ERROR = 1;	// 种子文件不存在或格式错误
+		private const int DCSH_KEY_ERROR = 2;		// 密钥文件不存在或密钥不能解密
+		private const int DCSH_PARAM_ERROR = 3;		// 参数错误
 		public const int BINWay = 1;
 		public const int PrivateDataSize = 32;
-		public const int RecordSize = 244;
+		private const int RecordSize = 244;
 		private const int HeaderSize = 8;
 
 		private static readonly Dictionary<IntPtr, FileStream> files = new Dictionary<IntPtr, FileStream>();

@@ -8,7 +8,7 @@ namespace RALNEZO.CommLib
 	/// </summary>
 	public class MyLog
 	{
-		public static readonly string LogFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RALNEZO.log");
+		private static readonly string LogFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RALNEZO.log");
 		private static readonly object locker = new object();
 
 		public static void Log(string message)
