@@ -364,6 +364,10 @@ namespace RALNEZO.DBAccess
 			prms[23].Value = "";
 			prms[24] = new OleDbParameter("@chNickName", OleDbType.VarChar,24);
 			prms[24].Value = "";			
+			// OLE DB binds by position: @iSerialNumber, first here, is the last marker of SQL_TOKEN_UPDATE
+			OleDbParameter serialNumber = prms[0];
+			Array.Copy(prms, 1, prms, 0, 24);
+			prms[24] = serialNumber;
 			try
 			{
 				int iStatus = SqlHelper.ExecuteNonQuery(SqlHelper.ConnectionString, CommandType.Text, SQL_TOKEN_UPDATE, prms);

@@ -33,7 +33,7 @@ namespace RALNEZO.DBDB2
 		
 		protected const string SQL_TOKEN_GET_BY_ID = "select * from rsa_token where iID=@ID";
 		protected const string SQL_TOKEN_GET_BY_SERIAL = "select * from rsa_token where chSerialNumber=@SerialNum";
-		protected const string SQL_TOKEN_FROM_TO = "select * from rsa_token where chSerialNumber>=@SerialNum1 and chSerialNumber<=@SerialNum2 order by chSerialNum asc";
+		protected const string SQL_TOKEN_FROM_TO = "select * from rsa_token where chSerialNumber>=@SerialNum1 and chSerialNumber<=@SerialNum2 order by chSerialNumber asc";
 		protected const string SQL_TOKEN_DELETE = "delete from rsa_token where iID=@ID";
 		protected const string SQL_TOKEN_GETS = "select * from rsa_token order by chSerialNumber asc";
 		public Rsa_Tokens()
