@@ -114,7 +114,7 @@ namespace RALNEZO.Tests
 
 			SDToken got = rsa.Get("000000300001");
 			Assert.True(got.bEnabled);
-			Assert.Equal(2032, got.dateDeath.Year);
+			Assert.Equal(token.dateDeath, got.dateDeath);
 			Assert.Equal((int)ErrorCode.DB_INSERT, rsa.Update(Token("000000399999")));
 		}
 

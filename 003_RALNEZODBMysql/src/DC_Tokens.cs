@@ -91,6 +91,7 @@ namespace RALNEZO.DBMysql
             catch (Exception exSage)
             {
                 CommLib.MyLog.Log("Insert data to dc_token error:" + exSage.Message);
+                throw;
             }
 
         }
@@ -213,7 +214,7 @@ namespace RALNEZO.DBMysql
                                 }
                             }
                             
-                            curSum = totalSum;
+                            curSum = pRecNums + 1;
                         }
                     }
                     cn.Close();
@@ -221,7 +222,7 @@ namespace RALNEZO.DBMysql
             }
             catch (Exception exSage)
             {
-                CommLib.DCSH_SAE_Api.DCSHSAExitBINRead(hBinFile);
+                rv = (int)CommLib.ErrorCode.E_DB;
                 CommLib.MyLog.Log("Insert data to dc_token error:" + exSage.Message);
             }
             

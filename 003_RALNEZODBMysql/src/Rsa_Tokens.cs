@@ -113,6 +113,7 @@ namespace RALNEZO.DBMysql
 			catch (Exception ex)
 			{
 				MyLog.Log("Insert data to rsa_token error:" + ex.Message);
+				throw;
 			}
 	
 		}
@@ -572,9 +573,9 @@ namespace RALNEZO.DBMysql
 				info.iID				= Convert.ToInt32(reader["iID"]);
 				info.chSerialNum		= reader["chSerialNumber"].ToString();
 				int birthSecond			= Convert.ToInt32(reader["iBirth"]);
-				info.dateBirth			= Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(birthSecond).AddHours(-8);
+				info.dateBirth			= Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(birthSecond).AddHours(8);
 				int deathSecond			= Convert.ToInt32(reader["iDeath"]);
-				info.dateDeath			= Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(deathSecond).AddHours(-8);
+				info.dateDeath			= Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(deathSecond).AddHours(8);
 				info.chNickname			= reader["chNickName"].ToString();
 				info.iNumDigits			= Convert.ToInt32(reader["iLenPrn"]);
 				info.btDBFormat			= Convert.ToByte(reader["cDbFormat"]);
@@ -587,7 +588,7 @@ namespace RALNEZO.DBMysql
 				info.bEnabled			= Convert.ToBoolean(Convert.ToInt32(reader["cEnabled"]));
 				info.bHexPrn			= Convert.ToBoolean(Convert.ToInt32(reader["cHexPrn"]));
 				int last                = Convert.ToInt32(reader["iLastLogin"]);
-				info.dateLastLogin		= Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(last).AddHours(-8);
+				info.dateLastLogin		= Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(last).AddHours(8);
 				
 				info.iNextTCodeStatus	= Convert.ToInt32(reader["cPrnMode"]);
 				info.iType				= Convert.ToInt32(reader["cTokenType"]);

@@ -103,7 +103,7 @@ namespace RALNEZO.DBMysql
             para[4] = new MySqlParameter("?chDistributeTime", MySqlDbType.VarChar, 20);
             para[4].Value = info.ChDistributeTime;
 
-            para[5] = new MySqlParameter("?iTokenType", MySqlDbType.VarChar, 1);
+            para[5] = new MySqlParameter("?iTokenType", MySqlDbType.Int32);
             para[5].Value = info.ITokenType;
 
             para[6] = new MySqlParameter("?chStateFlag", MySqlDbType.VarChar, 20);
@@ -184,8 +184,7 @@ namespace RALNEZO.DBMysql
             try
             {
 
-                // If a column is missing or will not convert, the error is only logged. Fields set
-                // before it keep their values and the rest keep their defaults.
+                // If a column is missing or will not convert, the error is logged and thrown on to Get.
                 info.IEngineID = Convert.ToInt32(reader["iEngineID"].ToString());
 
                 info.ChTokenSN = reader["chTokenSN"].ToString();
@@ -206,6 +205,7 @@ namespace RALNEZO.DBMysql
             catch (Exception ex)
             {
                 MyLog.Log("Token_Distribute CommonGet error:" + ex.Message);
+                throw;
             }
         }
     }

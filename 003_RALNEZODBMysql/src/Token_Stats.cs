@@ -117,8 +117,8 @@ namespace RALNEZO.DBMysql
                 return;
             }
 
-            // Insert returns codes and only throws for non-MySQL errors, so curWriteSum counts
-            // attempted rows, failed ones included.
+            // Insert returns codes and only throws for non-MySQL errors; curWriteSum counts the rows
+            // written.
             try
             {
                 // One connection is shared by every row so the batch does not open a new
@@ -129,8 +129,8 @@ namespace RALNEZO.DBMysql
                     // Each element is cast to Token_Stat; any other type in the ArrayList throws
                     // InvalidCastException, and rows already inserted stay written.
                     foreach(Token_Stat info in token_Stats) {
-                        Insert(info, cn);
-                        curWriteSum++;
+                        if (Insert(info, cn) == 0)
+                            curWriteSum++;
                     }
                     cn.Close();
                 }

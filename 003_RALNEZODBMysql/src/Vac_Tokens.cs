@@ -89,6 +89,7 @@ namespace RALNEZO.DBMysql
             catch (Exception ex)
             {
                 MyLog.Log("操作数据库错误：" + ex.ToString());
+                throw;
             }
 
         }
