@@ -45,6 +45,11 @@ namespace RALNEZO.Tests
 			clients.BatchInsert(new ArrayList { Client("c3"), Client("c4") }, ref written);
 			Assert.Equal(1, written);
 			Assert.Equal((int)ErrorCode.E_UPDATE_FAILED, clients.Delete(Client("nobody")));
+
+			// the existence check cannot reach the database: a code, not an exception
+			Microsoft.ApplicationBlocks.Data.SqlHelper.ConnectionString = "Server=127.0.0.1;Port=1;Database=ralnezo;Uid=ralnezo;Pwd=ralnezo;SslMode=None";
+			Assert.Equal((int)ErrorCode.E_DB, clients.Insert(Client("c5")));
+			MysqlDb.Connect();
 		}
 	}
 

@@ -137,13 +137,11 @@ namespace RALNEZO.DBAccess
 						  =new OleDbConnection(SqlHelper.ConnectionString))
 				{
 					cn.Open();
-					// Each failed insert is counted anyway: Insert reports duplicates and failures
-					// as codes, which are discarded here, so curWriteSum is the number of items
-					// attempted, not rows written.
+					// Insert reports duplicates and failures as codes: curWriteSum counts the rows written.
 					foreach(Client_Info client_Info in client_Infos)
 					{
-						this.Insert(client_Info,cn);
-						curWriteSum++;
+						if(this.Insert(client_Info,cn)==0)
+							curWriteSum++;
 					}
 					cn.Close();
 				}
@@ -173,7 +171,15 @@ namespace RALNEZO.DBAccess
 			// The duplicate check runs through Get on its own connection, even when cn is
 			// supplied, so it is a separate round trip and not atomic with the insert that
 			// follows.
-			Client_Info client_Info=this.Get(info);
+			Client_Info client_Info=null;
+			try
+			{
+				client_Info=this.Get(info);
+			}
+			catch
+			{
+				return 101;
+			}
 			if(client_Info!=null)
 			{
                 return 103;

@@ -86,6 +86,7 @@ namespace RALNEZO.DBAccess
             catch (Exception ex)
             {
                 MyLog.Log("Insert data to dc_token error:" + ex.Message);
+                throw;
             }
         }
 
@@ -191,7 +192,7 @@ namespace RALNEZO.DBAccess
                                         curWriteSum += 1; //可用数
                                     }
                                 } 
-                                curSum = totalSum;//当前数
+                                curSum = i + 1;//当前数
 
                             }//end for one record
                         }//end for statement
@@ -203,8 +204,7 @@ namespace RALNEZO.DBAccess
                 }
                 catch (System.Exception ex)
                 {
-                    //退出获取文件
-                    DCSH_SAE_Api.DCSHSAExitBINRead(p);
+                    errorCode = (int)ErrorCode.E_DB;
                     MyLog.Log("Insert data to dc_token error:" + ex.Message);
                 }
 

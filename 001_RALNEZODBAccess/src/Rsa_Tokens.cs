@@ -96,6 +96,7 @@ namespace RALNEZO.DBAccess
             catch (Exception err)
             {
                 RALNEZO.CommLib.MyLog.Log("Insert data to rsa_token error:" + err.Message);
+                throw;
             }
         }
 
@@ -199,7 +200,15 @@ namespace RALNEZO.DBAccess
         protected int Insert(SDToken info, string isEnable, OleDbConnection cn)
 		{
 			int iRet = 0;
-			SDToken tokenInfo = Get(info.chSerialNum);
+			SDToken tokenInfo = null;
+			try
+			{
+				tokenInfo = Get(info.chSerialNum);
+			}
+			catch
+			{
+				return 101; // Exception
+			}
 			if(tokenInfo != null)//已存在
 				return 103;
 			OleDbParameter[] prms = new OleDbParameter[25];
@@ -577,9 +586,9 @@ namespace RALNEZO.DBAccess
 				info.iID = Convert.ToInt32(reader["iID"]);
 				info.chSerialNum = reader["chSerialNumber"].ToString();
 				int ibirth = Convert.ToInt32(reader["iBirth"]);
-				info.dateBirth = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(ibirth).AddHours(-8);
+				info.dateBirth = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(ibirth).AddHours(8);
 				int ideath = Convert.ToInt32(reader["iDeath"]);
-				info.dateDeath= Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(ideath).AddHours(-8);
+				info.dateDeath= Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(ideath).AddHours(8);
 				info.chNickname = reader["chNickName"].ToString();
 				info.iNumDigits = Convert.ToInt32(reader["iLenPrn"]);
 				info.btDBFormat = Convert.ToByte(reader["cDbFormat"]);
@@ -592,7 +601,7 @@ namespace RALNEZO.DBAccess
 				info.bEnabled = Convert.ToBoolean(Convert.ToInt32(reader["cEnabled"]));
 				info.bHexPrn = Convert.ToBoolean(Convert.ToInt32(reader["cHexPrn"]));
 				int ilastlogin = Convert.ToInt32(reader["iLastLogin"]);
-				info.dateLastLogin=Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(ilastlogin).AddHours(-8);
+				info.dateLastLogin=Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(ilastlogin).AddHours(8);
 				info.iNextTCodeStatus = Convert.ToInt32(reader["cPrnMode"]);
 				info.iType = Convert.ToInt32(reader["cTokenType"]);
 			}

@@ -81,7 +81,7 @@ namespace RALNEZO.DBAccess
                                               new OleDbParameter("@iBranchID", OleDbType.Integer),
                                               new OleDbParameter("@iBindFlag", OleDbType.Integer),
                                               new OleDbParameter("@chDistributeTime", OleDbType.VarChar, 20),
-                                              new OleDbParameter("@iTokenType", OleDbType.VarChar,1),
+                                              new OleDbParameter("@iTokenType", OleDbType.Integer),
                                               new OleDbParameter("@chStateFlag", OleDbType.VarChar, 20),
                                               new OleDbParameter("@chReserved", OleDbType.VarChar, 256)
                                           };
@@ -200,6 +200,7 @@ namespace RALNEZO.DBAccess
             catch (Exception ex)
             {
                 MyLog.Log("Token_Distribute CommonGet error:" + ex.Message);
+                throw;
             }
         }
         #endregion

@@ -51,15 +51,14 @@ namespace RALNEZO.DBAccess
                     //打开链接
                     conn.Open();
 
-                    // The loop ignores the return code from Insert. Records that fail or already
-                    // exist (101, 102, 103) still add one to curWriteSum, so it counts records
-                    // attempted, not rows written.
+                    // Records that fail or already exist (101, 102, 103) are not counted: curWriteSum
+                    // counts rows written.
                     foreach (Token_Stat info in token_Stats)
                     {
                         // All inserts share one open connection. The per-record existence check in
                         // Insert still opens its own connection each time.
-                        Insert(info, conn);
-                        curWriteSum += 1;
+                        if (Insert(info, conn) == 0)
+                            curWriteSum += 1;
                     }
 
                     conn.Close();
@@ -97,7 +96,15 @@ namespace RALNEZO.DBAccess
             // The duplicate check runs on a new connection from SqlHelper.ConnectionString, even
             // when the caller passes cn. Nothing here ties the check and the insert together, so a
             // record added between the two steps is not caught by code 103.
-            Token_Stat token_Stat = Get(info.IEngineID, info.ChTokenSN);
+            Token_Stat token_Stat = null;
+            try
+            {
+                token_Stat = Get(info.IEngineID, info.ChTokenSN);
+            }
+            catch
+            {
+                return 101;
+            }
             if (token_Stat != null)
             {
                 return 103;

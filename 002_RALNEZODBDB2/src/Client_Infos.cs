@@ -39,13 +39,13 @@ namespace RALNEZO.DBDB2
 				using(DB2Connection cn=new DB2Connection(SqlHelper.ConnectionString))
 				{
 					cn.Open();
-					// Insert's return code is not inspected, so the counter advances for every
-					// record handled, including those skipped with 103 or failed with 101 or 102.
+					// The counter advances only for records written, not those skipped with 103 or
+					// failed with 101 or 102.
 					foreach(Client_Info info in client_Infos)
 					{
-						Insert(info,cn);
 						//新增成功后,进度计数器加1
-						curWriteSum++;
+						if(Insert(info,cn)==0)
+							curWriteSum++;
 					}
 					cn.Close();
 				}
@@ -80,7 +80,15 @@ namespace RALNEZO.DBDB2
 		{
 			int iError=0;
 			//先判断要插入的数据是否已经存在，如果存在就直接返回
-			Client_Info oldinfo=Get(info);
+			Client_Info oldinfo=null;
+			try
+			{
+				oldinfo=Get(info);
+			}
+			catch
+			{
+				return 101;
+			}
 			if(oldinfo!=null)
 			{
 				return 103;

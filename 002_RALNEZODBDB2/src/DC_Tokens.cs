@@ -87,6 +87,7 @@ namespace RALNEZO.DBDB2
             catch (Exception e)
             {
                 MyLog.Log("Insert data to dc_token error:" + e.Message);
+                throw;
             }
 
         }
@@ -183,7 +184,7 @@ namespace RALNEZO.DBDB2
 
                                 }
                                 
-                                curSum = totalSum;
+                                curSum = i + 1;
                             }
                         }
                         conn.Close();
@@ -192,8 +193,7 @@ namespace RALNEZO.DBDB2
                 }
                 catch (Exception e)
                 {
-                    //结束取seed文件
-                    DCSH_SAE_Api.DCSHSAExitBINRead(dataPointer);
+                    iret = (int)ErrorCode.E_DB;
                     MyLog.Log("Insert data to dc_token error:" + e.Message);
                 }
                 //结束取seed文件

@@ -115,6 +115,7 @@ namespace RALNEZO.DBDB2
 			catch(Exception ex)
 			{
 				MyLog.Log("Insert data to rsa_token error:"+ex.Message);		
+				throw;
 			}
 		}
 
@@ -549,9 +550,9 @@ namespace RALNEZO.DBDB2
 				info.iID = Convert.ToInt32(reader["iID"]);
 				info.chSerialNum = reader["chSerialNumber"].ToString();
 				int bt = Convert.ToInt32(reader["iBirth"]);
-				info.dateBirth = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(bt).AddHours(-8);
+				info.dateBirth = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(bt).AddHours(8);
 				int des = Convert.ToInt32(reader["iDeath"]);
-				info.dateDeath = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(des).AddHours(-8);
+				info.dateDeath = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(des).AddHours(8);
 				info.chNickname = reader["chNickName"].ToString();
 				info.iNumDigits = Convert.ToInt32(reader["iLenPrn"]);
 				info.btDBFormat = Convert.ToByte(reader["cDbFormat"]);
@@ -564,7 +565,7 @@ namespace RALNEZO.DBDB2
 				info.bEnabled = Convert.ToBoolean(Convert.ToInt32(reader["cEnabled"]));
 				info.bHexPrn = Convert.ToBoolean(Convert.ToInt32(reader["cHexPrn"]));
 				int last = Convert.ToInt32(reader["iLastLogin"]);
-				info.dateLastLogin = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(last).AddHours(-8);
+				info.dateLastLogin = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(last).AddHours(8);
 				info.iNextTCodeStatus = Convert.ToInt32(reader["cPrnMode"]);
 				info.iType =Convert.ToInt32(reader["cTokenType"]);
 			}

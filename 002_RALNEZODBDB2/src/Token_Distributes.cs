@@ -82,7 +82,7 @@ namespace RALNEZO.DBDB2
             sqlParams[4] = new DB2Parameter("@chDistributeTime", DB2Type.VarChar, 20);
             sqlParams[4].Value =info.ChDistributeTime;
 
-            sqlParams[5] = new DB2Parameter("@iTokenType", DB2Type.VarChar, 1);
+            sqlParams[5] = new DB2Parameter("@iTokenType", DB2Type.Integer);
             sqlParams[5].Value = info.ITokenType;
 
             sqlParams[6] = new DB2Parameter("@chStateFlag", DB2Type.VarChar, 20);
@@ -170,6 +170,7 @@ namespace RALNEZO.DBDB2
             catch (Exception e)
             {
                 MyLog.Log("Token_Distribute CommonGet error:" + e.Message);
+                throw;
             }
         }
         #endregion

@@ -99,15 +99,15 @@ namespace RALNEZO.DBDB2
 		/// </summary>
 		public void BatchInsert(ArrayList token_Stats, ref int curWriteSum)
 		{			
-			// The count is reset first, so it reports how many Insert calls returned in this
-			// batch. A 103 or 101 return still counts, because the status is not inspected.
+			// The count is reset first, so it reports how many rows Insert wrote in this batch.
+			// A 103 or 101 return is not counted.
 			curWriteSum = 0;
 			if (token_Stats == null)
 			{
 				return;
 			}
 
-			// An exception, such as one from the existence check in Insert, stops the loop.
+			// An exception, such as an item that is not a Token_Stat, stops the loop.
 			// curWriteSum then holds the number of items handled before the failure, and no
 			// exception reaches the caller.
 			try{
@@ -120,8 +120,8 @@ namespace RALNEZO.DBDB2
 					// InvalidCastException inside the try.
 					foreach (RALNEZO.Model.Token_Stat token_Stat in token_Stats)
 					{
-						this.Insert(token_Stat, conn);	
-						curWriteSum = curWriteSum + 1;
+						if (this.Insert(token_Stat, conn) == 0)
+							curWriteSum = curWriteSum + 1;
 					}
 					conn.Close();
 				}
@@ -156,9 +156,16 @@ namespace RALNEZO.DBDB2
 			//The record is exist or not
 			RALNEZO.Model.Token_Stat myModel;
 
-			// The lookup runs on its own connection, not on cn, and sits outside the try below. A
-			// database error here escapes this method rather than becoming status 101.
-			myModel = Get(info.IEngineID, info.ChTokenSN);
+			// The lookup runs on its own connection, not on cn. A database error here becomes
+			// status 101.
+			try
+			{
+				myModel = Get(info.IEngineID, info.ChTokenSN);
+			}
+			catch
+			{
+				return (101);
+			}
 
 			// Status codes: 0 inserted, 102 no row affected, 101 exception during the insert, 103
 			// a row with this engine ID and serial already exists.
@@ -287,9 +294,9 @@ namespace RALNEZO.DBDB2
 					new DB2Parameter("@chReserved", DB2Type.Char, 10)
 				};
 
-			// The engine ID bound here is fixed and does not come from info. The WHERE clause
-			// reuses @iEngineID, so only a row with that engine ID and the given serial can match.
-			parameters[0].Value = "2";
+			// The WHERE clause reuses @iEngineID, so the row with the token's engine ID and serial
+			// is matched.
+			parameters[0].Value = info.IEngineID;
 			parameters[1].Value = info.ChTokenSN;
 			parameters[2].Value = info.ITokenType;
 			parameters[3].Value = info.IBindCount;

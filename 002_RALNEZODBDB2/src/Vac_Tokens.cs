@@ -73,6 +73,7 @@ namespace RALNEZO.DBDB2
             catch (Exception e)
             {
                 MyLog.Log("操作数据库错误：" + e.ToString());                
+                throw;
             }
         }
 

@@ -89,7 +89,15 @@ namespace RALNEZO.DBMysql
             int ret = (int)ErrorCode.E_SUCCESS;
 
             //检查记录是否已经存在
-            Client_Info temp = Get(info);
+            Client_Info temp = null;
+            try
+            {
+                temp = Get(info);
+            }
+            catch
+            {
+                return (int)ErrorCode.E_DB;
+            }
             //如果已存在，则返回
             if (temp != null)
             {

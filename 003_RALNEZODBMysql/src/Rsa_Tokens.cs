@@ -215,7 +215,15 @@ namespace RALNEZO.DBMysql
 		protected int Insert(SDToken info,string isEnable, MySqlConnection cn)
 		{
 			int nRet = 0;
-			SDToken Info= Get(info.chSerialNum);
+			SDToken Info= null;
+			try
+			{
+				Info= Get(info.chSerialNum);
+			}
+			catch
+			{
+				return (int)ErrorCode.DB;
+			}
 			if(Info != null)
 				return (int)ErrorCode.DB_TOKEN_EXIST;
 

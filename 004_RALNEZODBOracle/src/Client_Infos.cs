@@ -19,8 +19,8 @@ namespace RALNEZO.DBOracle
 
         /// <summary>
         /// Opens one connection for the whole batch and passes it to each Insert so the inserts
-        /// share it. curWriteSum counts every record handed to Insert, whatever code Insert
-        /// returns, so 103 (already exists) and 101 (database error) records are still counted.
+        /// share it. curWriteSum counts the records Insert wrote (code 0), so 103 (already exists)
+        /// and 101 (database error) records are not counted.
         /// </summary>
         public void BatchInsert(System.Collections.ArrayList client_Infos, ref int curWriteSum)
         {
@@ -41,8 +41,8 @@ namespace RALNEZO.DBOracle
                     // it.
                     foreach (Client_Info info in client_Infos)
                     {
-                        Insert(info, cn);
-                        curWriteSum++;
+                        if (Insert(info, cn) == 0)
+                            curWriteSum++;
                     }
                     cn.Close();
                 }
@@ -94,8 +94,17 @@ namespace RALNEZO.DBOracle
 			int result=0;
 
 			// The existence check goes through Get, which always opens its own connection and
-			// never uses cn. The check therefore runs apart from the batch connection.
-			Client_Info client_info = Get(info);
+			// never uses cn. The check therefore runs apart from the batch connection; its
+			// database error is returned as 101.
+			Client_Info client_info = null;
+			try
+			{
+				client_info = Get(info);
+			}
+			catch
+			{
+				return 101; // 操作数据库失败
+			}
 			if( client_info != null)
 			{
 				// 103 is returned before any SQL insert, so a duplicate chClientID never reaches
@@ -234,8 +243,7 @@ namespace RALNEZO.DBOracle
 			}
 			catch(Exception ex)
 			{
-				// Rethrowing here resets the stack trace, and the exception reaches Insert outside
-				// its try block.
+				// Rethrowing here resets the stack trace; Insert turns the exception into 101.
 				throw ex;
 			}
 			

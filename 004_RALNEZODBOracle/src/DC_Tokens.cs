@@ -160,6 +160,7 @@ namespace RALNEZO.DBOracle
             catch (System.Exception err)
             {
                 RALNEZO.CommLib.MyLog.Log("Insert data to dc_token error:"+err.Message);
+                throw;
             }
         }
         /// <summary>
@@ -253,7 +254,7 @@ namespace RALNEZO.DBOracle
                                     }
                                 }
 
-                                curSum = totalSum;//处理数量
+                                curSum = i + 1;//处理数量
                             }
                         }
 
@@ -262,7 +263,7 @@ namespace RALNEZO.DBOracle
                 }
                 catch(System.Exception err)
                 {
-                    RALNEZO.CommLib.DCSH_SAE_Api.DCSHSAExitBINRead(apdata_file);
+                    ret = (int)RALNEZO.CommLib.ErrorCode.E_DB;
                     RALNEZO.CommLib.MyLog.Log("Insert data to dc_token error:" + err.Message);
                 }
                 

@@ -111,6 +111,7 @@ namespace RALNEZO.DBOracle
             catch (Exception ex)
             {
                 RALNEZO.CommLib.MyLog.Log("Insert data to rsa_token error:" + ex.Message);
+                throw;
             }
   
         }
@@ -592,9 +593,9 @@ namespace RALNEZO.DBOracle
 			    info.iID = Convert.ToInt32(reader["iID"]);
 			    info.chSerialNum = reader["chSerialNumber"].ToString();// chSerialNumber
                 int seconds = Convert.ToInt32(reader["iBirth"]);
-                info.dateBirth = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(seconds).AddHours(-8);
+                info.dateBirth = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(seconds).AddHours(8);
                 int secondsDeath = Convert.ToInt32(reader["iDeath"]);
-                info.dateDeath = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(secondsDeath).AddHours(-8);
+                info.dateDeath = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(secondsDeath).AddHours(8);
 			    info.chNickname = reader["chNickName"].ToString();//chNickName
                 info.iNumDigits = Convert.ToInt32(reader["iLenPrn"]);
 			    info.btDBFormat = Convert.ToByte(reader["cDbFormat"]);
@@ -607,7 +608,7 @@ namespace RALNEZO.DBOracle
 			    info.bEnabled = Convert.ToBoolean(Convert.ToInt32(reader["cEnabled"]));
                 info.bHexPrn = Convert.ToBoolean(Convert.ToInt32(reader["cHexPrn"]));
 			    int secondsLastLogin = Convert.ToInt32(reader["iLastLogin"]);
-                info.dateLastLogin = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(secondsLastLogin).AddHours(-8);
+                info.dateLastLogin = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(secondsLastLogin).AddHours(8);
                 info.iNextTCodeStatus = Convert.ToInt32(reader["cPrnMode"]);
 			    info.iType = Convert.ToInt32(reader["cTokenType"]);
 			}

@@ -97,7 +97,7 @@ namespace RALNEZO.DBOracle
 			parm[3].Value=info.IBindFlag;
 			parm[4]=new OracleParameter("chDistributeTime",OracleType.VarChar,20);
 			parm[4].Value=info.ChDistributeTime;
-			parm[5]=new OracleParameter("iTokenType",OracleType.VarChar,1);
+			parm[5]=new OracleParameter("iTokenType",OracleType.Int32);
 			parm[5].Value=info.ITokenType;
 			parm[6]=new OracleParameter("chStateFlag",OracleType.VarChar,20);
 			parm[6].Value=info.ChStateFlag;
@@ -179,8 +179,7 @@ namespace RALNEZO.DBOracle
 
 		/// <summary>
 		/// The numeric columns are parsed from their string form. A DBNull becomes an empty string,
-		/// so Convert.ToInt32 throws. That failure is only logged, and info keeps whatever fields
-		/// were set before it.
+		/// so Convert.ToInt32 throws. That failure is logged and thrown on to the caller.
 		/// </summary>
 		public static void CommonGet(
 			Token_Distribute info,
@@ -203,6 +202,7 @@ namespace RALNEZO.DBOracle
 			catch(Exception e)
 			{
 				MyLog.Log ( "Token_Distribute CommonGet error:" + e.Message );
+				throw;
 			}
 		}//end of common.
 

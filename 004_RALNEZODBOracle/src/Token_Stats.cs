@@ -34,8 +34,7 @@ namespace RALNEZO.DBOracle
 		#region IDB methods implement. 
 
 		/// <summary>
-		/// Unlike Token_Distributes.BatchInsert, this counts every attempted item whatever Insert
-		/// returns. So curWriteSum is the number of items attempted, not rows written.
+		/// As in Token_Distributes.BatchInsert, curWriteSum counts the rows Insert wrote.
 		/// </summary>
 		public void BatchInsert( System.Collections.ArrayList token_Stats , ref int curWriteSum)
 		{
@@ -51,8 +50,8 @@ namespace RALNEZO.DBOracle
 					cn.Open();
 					foreach(Token_Stat tmpToken in token_Stats)
 					{
-						Insert( tmpToken,cn );
-						curWriteSum += 1;
+						if ( Insert( tmpToken,cn ) == 0 )
+							curWriteSum += 1;
 					}
 					cn.Close();
 				}
@@ -88,9 +87,16 @@ namespace RALNEZO.DBOracle
 		public int Insert( Token_Stat info,OracleConnection cn )   
 		{
 			int iInsertAnswer = 0;
-			// Get throws on database errors instead of returning a code. Such an exception leaves
-			// this method before the try below, so the caller sees it rather than 101.
-			Token_Stat tmpToken = this.Get( info.IEngineID, info.ChTokenSN );
+			// Get throws on database errors; such an exception is returned as 101.
+			Token_Stat tmpToken = null;
+			try
+			{
+				tmpToken = this.Get( info.IEngineID, info.ChTokenSN );
+			}
+			catch
+			{
+				return 101;
+			}
 			if ( tmpToken != null )
 			{
 				return 103;
@@ -184,9 +190,8 @@ namespace RALNEZO.DBOracle
 			}
 			OracleParameter[]parm=new OracleParameter[21];
 			parm[0] = new OracleParameter("iEngineID", OracleType.Int32	);
-			// iEngineID is bound from a fixed string rather than from info. It serves both as the
-			// value set and as the WHERE key, so only rows with that engine ID can match.
-			parm[0].Value = "2";
+			// iEngineID serves both as the value set and as the WHERE key.
+			parm[0].Value = info.IEngineID;
 			parm[1] = new OracleParameter("chTokenSN", OracleType.VarChar,  12);
 			parm[1].Value = info.ChTokenSN;
 			parm[2] = new OracleParameter("iTokenType", OracleType.Int32		); 

@@ -62,8 +62,8 @@ namespace RALNEZO.DBSqlServer
 
                     foreach (Client_Info client_Info in client_Infos)
                     {
-                        Insert(client_Info, cn);
-                        curWriteSum++;
+                        if (Insert(client_Info, cn) == (int)ErrorCode.E_SUCCESS)
+                            curWriteSum++;
                     }
                     cn.Close();
                 }
@@ -98,7 +98,15 @@ namespace RALNEZO.DBSqlServer
             int result = (int)ErrorCode.E_SUCCESS;
 
             //判断此记录是否存在
-            Client_Info instance = Get(info);
+            Client_Info instance = null;
+            try
+            {
+                instance = Get(info);
+            }
+            catch
+            {
+                return (int)ErrorCode.E_DB;
+            }
             if (instance != null)
             {
                 return (int)ErrorCode.E_ELEMENT_EXISTED;

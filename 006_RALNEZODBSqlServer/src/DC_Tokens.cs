@@ -73,6 +73,7 @@ namespace RALNEZO.DBSqlServer
             catch (Exception e)
             {
                 MyLog.Log("Insert data to dc_token error:" + e.Message);
+                throw;
             }
         }
 
@@ -192,7 +193,7 @@ namespace RALNEZO.DBSqlServer
                                     }
                                 }
 
-                                curSum = totalSum;
+                                curSum = i + 1;
                             }
                         }
                         cnn.Close();
@@ -200,7 +201,7 @@ namespace RALNEZO.DBSqlServer
                 }
                 catch (Exception e)
                 {
-                    DCSH_SAE_Api.DCSHSAExitBINRead(ImportFileHandle);
+                    res = (int)ErrorCode.E_DB;
                     MyLog.Log("Insert data to dc_token error:" + e.Message);
                 }
 

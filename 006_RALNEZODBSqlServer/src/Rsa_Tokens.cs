@@ -85,6 +85,7 @@ namespace RALNEZO.DBSqlServer
       catch (Exception ex)
       {
         MyLog.Log("Insert data to rsa_token error:" + ex.Message);
+        throw;
       }
     }
 
@@ -158,7 +159,16 @@ namespace RALNEZO.DBSqlServer
 
     protected int Insert(SDToken info, string isEnable, SqlConnection cn)
     {
-      if (this.Get(info.chSerialNum) != null)
+      SDToken existing;
+      try
+      {
+        existing = this.Get(info.chSerialNum);
+      }
+      catch
+      {
+        return 101;
+      }
+      if (existing != null)
         return 103;
       SqlParameter[] parameterValues = new SqlParameter[25];
       parameterValues[0] = new SqlParameter("@iSerialNumber", SqlDbType.Int);
@@ -496,8 +506,8 @@ namespace RALNEZO.DBSqlServer
       {
         info.iID = Convert.ToInt32(reader["iID"]);
         info.chSerialNum = reader["chSerialNumber"].ToString();
-        info.dateBirth = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds((double) Convert.ToInt32(reader["iBirth"])).AddHours(-8.0);
-        info.dateDeath = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds((double) Convert.ToInt32(reader["iDeath"])).AddHours(-8.0);
+        info.dateBirth = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds((double) Convert.ToInt32(reader["iBirth"])).AddHours(8.0);
+        info.dateDeath = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds((double) Convert.ToInt32(reader["iDeath"])).AddHours(8.0);
         info.chNickname = reader["chNickName"].ToString();
         info.iNumDigits = Convert.ToInt32(reader["iLenPrn"]);
         info.btDBFormat = Convert.ToByte(reader["cDbFormat"]);
@@ -509,7 +519,7 @@ namespace RALNEZO.DBSqlServer
         info.iUserID = 0;
         info.bEnabled = Convert.ToBoolean(Convert.ToInt32(reader["cEnabled"]));
         info.bHexPrn = Convert.ToBoolean(Convert.ToInt32(reader["cHexPrn"]));
-        info.dateLastLogin = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds((double) Convert.ToInt32(reader["iLastLogin"])).AddHours(-8.0);
+        info.dateLastLogin = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds((double) Convert.ToInt32(reader["iLastLogin"])).AddHours(8.0);
         info.iNextTCodeStatus = Convert.ToInt32(reader["cPrnMode"]);
         info.iType = Convert.ToInt32(reader["cTokenType"]);
       }

@@ -87,7 +87,7 @@ namespace RALNEZO.DBSqlServer
             parameters[3].Value = info.IBindFlag;
             parameters[4] = new SqlParameter("@chDistributeTime", SqlDbType.NVarChar, 20);
             parameters[4].Value = info.ChDistributeTime;
-            parameters[5] = new SqlParameter("@iTokenType", SqlDbType.NVarChar, 1);
+            parameters[5] = new SqlParameter("@iTokenType", SqlDbType.Int);
             parameters[5].Value = info.ITokenType;
             parameters[6] = new SqlParameter("@chStateFlag", SqlDbType.NVarChar, 20);
             parameters[6].Value = info.ChStateFlag;
@@ -184,6 +184,7 @@ namespace RALNEZO.DBSqlServer
             catch (Exception exp)
             {
                 MyLog.Log("Token_Distribute CommonGet error:" + exp.Message);
+                throw;
             }
         }
     }

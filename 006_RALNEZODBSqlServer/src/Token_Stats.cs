@@ -47,8 +47,8 @@ namespace RALNEZO.DBSqlServer
                     // which the catch below turns into an application exit.
                     foreach (Token_Stat token_Stat in token_Stats)
                     {
-                        this.Insert(token_Stat, cn);
-                        curWriteSum++;
+                        if (this.Insert(token_Stat, cn) == (int)ErrorCode.E_SUCCESS)
+                            curWriteSum++;
                     }
                     cn.Close();
                 }
@@ -56,7 +56,7 @@ namespace RALNEZO.DBSqlServer
             catch (Exception exp)
             {
                 // On any failure the message is shown and the application is told to close.
-                // curWriteSum still holds the records processed up to that point.
+                // curWriteSum still holds the records written up to that point.
                 MessageBox.Show("操作数据库错误：" + exp.ToString());
                 Application.Exit();
             }
@@ -76,9 +76,16 @@ namespace RALNEZO.DBSqlServer
         {
             int rtnValue = 0;
             // The duplicate check always opens its own connection from the connection string, even
-            // when cn is given. An exception from this lookup is not caught here and reaches the
-            // caller, so BatchInsert ends the application.
-            Token_Stat token_Stat = Get(info.IEngineID, info.ChTokenSN);
+            // when cn is given. An exception from this lookup is returned as 101.
+            Token_Stat token_Stat = null;
+            try
+            {
+                token_Stat = Get(info.IEngineID, info.ChTokenSN);
+            }
+            catch
+            {
+                return (int)ErrorCode.E_DB;
+            }
             if (token_Stat != null)
             {
                 return 103; //主键重复

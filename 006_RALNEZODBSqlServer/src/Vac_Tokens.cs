@@ -84,6 +84,7 @@ namespace RALNEZO.DBSqlServer
             catch (Exception e)
             {
                 MyLog.Log("操作数据库错误：" + e.ToString());
+                throw;
             }
         }
 
@@ -190,14 +191,14 @@ namespace RALNEZO.DBSqlServer
             token_Stat.CDestroyed = "0";
             token_Stat.ChDestroyedTime = nowTime;
 
-            // isDisable 为1，禁用
+            // isDisable 为1，启用
             if (isDisable == "1")
             {
                 token_Stat.CDisabled = "0";
             }
             else
             {
-                // isDisable 为0，不禁用
+                // isDisable 为0，禁用
                 token_Stat.CDisabled = "1";
             }
             token_Stat.ChDisabledTime = nowTime;
