@@ -178,6 +178,10 @@ namespace RALNEZO.Tests
 			Assert.Equal("1", stat.ChReserved);
 			Assert.NotNull(new Token_Distributes().Get(3, "5000000002", branch));
 			Assert.Equal("blob", MysqlDb.Scalar("select chBlob from vac_token where chSerial=?p0", "5000000002X"));
+
+			// a batch that stops partway reaches the caller
+			Assert.ThrowsAny<ArgumentException>(() => vac.BatchInsert(new ArrayList { Token("5000000003X"), Token("500") }, "123456", "1", "", ref written));
+			Assert.Equal(1, written);
 		}
 	}
 
