@@ -5,7 +5,7 @@ using Microsoft.ApplicationBlocks.Data;
 using System.Data;
 using System.Windows.Forms;
 
-
+using RALNEZO.CommLib;
 using RALNEZO.DBInterface;
 using RALNEZO.Model;
 namespace RALNEZO.DBAccess
@@ -140,7 +140,7 @@ namespace RALNEZO.DBAccess
 					// Insert reports duplicates and failures as codes: curWriteSum counts the rows written.
 					foreach(Client_Info client_Info in client_Infos)
 					{
-						if(this.Insert(client_Info,cn)==0)
+						if(this.Insert(client_Info,cn)==(int)ErrorCode.E_SUCCESS)
 							curWriteSum++;
 					}
 					cn.Close();
@@ -167,7 +167,7 @@ namespace RALNEZO.DBAccess
 		protected int Insert(Client_Info info,OleDbConnection cn)
 		{
 			//返回的结果
-			int returnValue = 0;
+			int returnValue = (int)ErrorCode.E_SUCCESS;
 			// The duplicate check runs through Get on its own connection, even when cn is
 			// supplied, so it is a separate round trip and not atomic with the insert that
 			// follows.
@@ -178,11 +178,11 @@ namespace RALNEZO.DBAccess
 			}
 			catch
 			{
-				return 101;
+				return (int)ErrorCode.E_DB;
 			}
 			if(client_Info!=null)
 			{
-                return 103;
+                return (int)ErrorCode.E_ELEMENT_EXISTED;
 			}
 			//加入参数
 			OleDbParameter[] oParams ={
@@ -277,12 +277,12 @@ namespace RALNEZO.DBAccess
 				// Zero affected rows is reported as 102, separately from an exception, which gives
 				// 101.
 				if (result < 1)
-				    returnValue = 102;
+				    returnValue = (int)ErrorCode.E_UPDATE_FAILED;
 				return returnValue;
 				}
 			catch
 			{
-                return 101;
+                return (int)ErrorCode.E_DB;
 			}
 		}		
 
@@ -361,11 +361,11 @@ namespace RALNEZO.DBAccess
 		/// </summary>
 		public int Delete(Client_Info clientinfo)
 		{
-			int returnValue=0;
+			int returnValue=(int)ErrorCode.E_SUCCESS;
 			if(clientinfo == null)
 			{
 				// A null argument returns 0, the same code as a successful delete.
-				return returnValue=0;
+				return returnValue;
 			}
 			//加入参数
 			OleDbParameter[] oParams={
@@ -379,12 +379,12 @@ namespace RALNEZO.DBAccess
 					CommandType.Text, SQL_CLIENT_INFO_DELETE, oParams);
 				// Deleting an ID that does not exist affects no rows and gives 102.
 				if (result < 1)
-					returnValue = 102;
+					returnValue = (int)ErrorCode.E_UPDATE_FAILED;
 			   return returnValue;
 			}
 			catch
             {
-                return 101;
+                return (int)ErrorCode.E_DB;
             }
 		}
 		#endregion

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.Windows.Forms;
 using Microsoft.ApplicationBlocks.Data;
@@ -60,7 +59,7 @@ namespace RALNEZO.DBAccess
                     foreach (CommLib.DCSHPDATA _info in pdataList)
                     {
                         nCode = this.Insert(_info, cn);
-                        if (nCode == 0)
+                        if (nCode == (int)ErrorCode.E_SUCCESS)
                         {
                             //Token State Insert
 
@@ -101,10 +100,10 @@ namespace RALNEZO.DBAccess
             curWriteSum = 0;
 
             int nbrec = 0; //记录值
-            IntPtr p = new IntPtr();
+            IntPtr hBinFile = new IntPtr();
             int nFileType = 0;
             //诊断分段载入Token的情况
-            errorCode = DCSH_SAE_Api.DCSHSAInitBINRead(seedsFilePath, out p, out nbrec, out nFileType);
+            errorCode = DCSH_SAE_Api.DCSHSAInitBINRead(seedsFilePath, out hBinFile, out nbrec, out nFileType);
 
             if (errorCode == 0)
             {
@@ -133,10 +132,9 @@ namespace RALNEZO.DBAccess
                         for (int i = 0; i < nbrec; i++)
                         {
                             CommLib.DCSHPDATA info = new CommLib.DCSHPDATA();
-                            DC_Token _Token = new DC_Token();
                            //此函数解析出Token结构
 
-                            errorCode = DCSH_SAE_Api.DCSHSAReadBINRec(secretKeyFilePath, p, info, i, nFileType);
+                            errorCode = DCSH_SAE_Api.DCSHSAReadBINRec(secretKeyFilePath, hBinFile, info, i, nFileType);
                             if (errorCode == 0)
                             {
 
@@ -156,7 +154,7 @@ namespace RALNEZO.DBAccess
                                                 if (errorCode == 0)
                                                 {
                                                     int nCode = Insert(info, cn);
-                                                    if (nCode == 0)
+                                                    if (nCode == (int)ErrorCode.E_SUCCESS)
                                                     {
                                                         oToken_Stat = CreateTokenStat(info, isDisable, tempPassword, assignTO);
                                                         oToken_Stats.Insert(oToken_Stat, cn);
@@ -178,7 +176,7 @@ namespace RALNEZO.DBAccess
                                 else
                                 {
                                     int nCode = Insert(info, cn);
-                                    if (nCode == 0)
+                                    if (nCode == (int)ErrorCode.E_SUCCESS)
                                     {
                                         oToken_Stat = CreateTokenStat(info, isDisable, tempPassword, assignTO);
                                         oToken_Stats.Insert(oToken_Stat, cn);
@@ -209,7 +207,7 @@ namespace RALNEZO.DBAccess
                 }
 
                 //退出获取文件
-                DCSH_SAE_Api.DCSHSAExitBINRead(p);
+                DCSH_SAE_Api.DCSHSAExitBINRead(hBinFile);
             }
             return errorCode;
         }	//end for function
@@ -248,8 +246,8 @@ namespace RALNEZO.DBAccess
             Token_Stat instance = new Token_Stat();
 
             string currentTime;
-            string strStaticPW;
-            string strTempPW;
+            string strCryptText;
+            string strSalt;
             byte[] byUrgencyPassWord;
 
             DateTime currentDate = System.DateTime.Now;
@@ -286,13 +284,13 @@ namespace RALNEZO.DBAccess
             instance.CLock = "0";
             instance.ChLockTime = currentTime;
 
-             strTempPW = "SALT_PLACEHOLDER";
-            strStaticPW = "000000" + strTempPW;
+             strSalt = "SALT_PLACEHOLDER";
+            strCryptText = "000000" + strSalt;
 
-            instance.ChStaticPwd = MD5Code(strStaticPW);
+            instance.ChStaticPwd = MD5Code(strCryptText);
 
-            strStaticPW = temppassword + strTempPW;
-            instance.ChTempPwd = MD5Code(strStaticPW);
+            strCryptText = temppassword + strSalt;
+            instance.ChTempPwd = MD5Code(strCryptText);
 
             instance.CTempEnabled = "0";
 
@@ -301,8 +299,8 @@ namespace RALNEZO.DBAccess
             byUrgencyPassWord = new byte[16];
             DCSH_SAE_Api.DCSHSAGetUrgencyPassWord(token, byUrgencyPassWord);
 
-            strStaticPW = System.Text.Encoding.ASCII.GetString(byUrgencyPassWord) + strTempPW;
-            instance.ChServiceCode = MD5Code(strStaticPW);
+            strCryptText = System.Text.Encoding.ASCII.GetString(byUrgencyPassWord) + strSalt;
+            instance.ChServiceCode = MD5Code(strCryptText);
 
             instance.ChBirthTime = CommLib.Common.DCSHGetSystemTime(token.iBirth).ToString("yyyy-MM-dd HH:mm:ss");
             instance.ChDeathTime = CommLib.Common.DCSHGetSystemTime(token.iDeath).ToString("yyyy-MM-dd HH:mm:ss");
@@ -363,7 +361,7 @@ namespace RALNEZO.DBAccess
 
         protected int Insert(CommLib.DCSHPDATA info, OleDbConnection cn)
         {
-            int nErrorCode = 0;
+            int nErrorCode = (int)ErrorCode.E_SUCCESS;
             OleDbParameter[] parameters = {
                                               new OleDbParameter("@iSerialNumber", OleDbType.UnsignedInt),
                                               new OleDbParameter("@chSerialNumber", OleDbType.VarChar, 12),
@@ -445,7 +443,7 @@ namespace RALNEZO.DBAccess
                 if (nrowCount <= 0)
                 {
                     //插入记录数应该是1条，如果是0条则插入失败 - 102
-                    nErrorCode = 102;
+                    nErrorCode = (int)ErrorCode.E_UPDATE_FAILED;
                 }
                 return nErrorCode;
 
@@ -453,7 +451,7 @@ namespace RALNEZO.DBAccess
             catch (Exception ex)
             {
                 MyLog.Log("Insert data to dc_token error:" + ex.Message);
-                return 101;  //未知错误
+                return (int)ErrorCode.E_DB;  //未知错误
             }
         }
 

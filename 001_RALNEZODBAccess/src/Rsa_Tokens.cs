@@ -37,7 +37,7 @@ namespace RALNEZO.DBAccess
                     foreach (SDToken token in tokens)
                     {
                         iRet = Insert(token, isEnable, cn);
-                        if (iRet == 0)
+                        if (iRet == (int)ErrorCode.E_SUCCESS)
                         {
                             curWriteSum = curWriteSum + 1;
                         }
@@ -57,12 +57,12 @@ namespace RALNEZO.DBAccess
             Token_Stats tokenStats = new Token_Stats();
             Token_Stat tokenStat = new Token_Stat();
             Branch_Infos branchInfos = new Branch_Infos();
-            Token_Distributes toD = new Token_Distributes();
-            Token_Distribute toT = new Token_Distribute();
-            int iTemp = 0;      //用于发放Token的branchid
+            Token_Distributes tokenDistributes = new Token_Distributes();
+            Token_Distribute tokenDistribute = new Token_Distribute();
+            int nBranchID = 0;      //用于发放Token的branchid
             if (assignTO != "")
             {
-                iTemp = branchInfos.Get(assignTO);
+                nBranchID = branchInfos.Get(assignTO);
             }
             curWriteSum = 0;
             if (tokens == null) return;
@@ -76,15 +76,15 @@ namespace RALNEZO.DBAccess
                     {
                         iRet = Insert(token, isDisable, cn);
 
-                        if (iRet == 0)      //写到rsa_token中成功后才写到token_stat中
+                        if (iRet == (int)ErrorCode.E_SUCCESS)      //写到rsa_token中成功后才写到token_stat中
                         {
                             tokenStat = CreateTokenStat(token, isDisable, tempPassword, assignTO);
                             tokenStats.Insert(tokenStat, cn);
 
-                            if (iTemp > 0)
+                            if (nBranchID > 0)
                             {
-                                toT = CreateToken_Distribute(token, iTemp);
-                                toD.Insert(toT, cn);
+                                tokenDistribute = CreateToken_Distribute(token, nBranchID);
+                                tokenDistributes.Insert(tokenDistribute, cn);
                             }
 
                             curWriteSum = curWriteSum + 1;
@@ -102,16 +102,16 @@ namespace RALNEZO.DBAccess
 
         public RALNEZO.Model.Token_Distribute CreateToken_Distribute(SDToken token, int iBranchID)
         {
-            Token_Distribute toD = new Token_Distribute();
-            toD.IEngineID = 2;
-            toD.IBranchID = iBranchID;
-            toD.ChTokenSN = token.chSerialNum.Substring(0, 12);
-            toD.IBindFlag = 0;
-            toD.ChDistributeTime = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-            toD.ITokenType = 0;
-            toD.ChStateFlag = "";
-            toD.ChReserved = "";
-            return toD;
+            Token_Distribute tokenDistribute = new Token_Distribute();
+            tokenDistribute.IEngineID = 2;
+            tokenDistribute.IBranchID = iBranchID;
+            tokenDistribute.ChTokenSN = token.chSerialNum.Substring(0, 12);
+            tokenDistribute.IBindFlag = 0;
+            tokenDistribute.ChDistributeTime = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            tokenDistribute.ITokenType = 0;
+            tokenDistribute.ChStateFlag = "";
+            tokenDistribute.ChReserved = "";
+            return tokenDistribute;
 
         }
 
@@ -199,7 +199,7 @@ namespace RALNEZO.DBAccess
 		/// <returns></returns>
         protected int Insert(SDToken info, string isEnable, OleDbConnection cn)
 		{
-			int iRet = 0;
+			int iRet = (int)ErrorCode.E_SUCCESS;
 			SDToken tokenInfo = null;
 			try
 			{
@@ -207,10 +207,10 @@ namespace RALNEZO.DBAccess
 			}
 			catch
 			{
-				return 101; // Exception
+				return (int)ErrorCode.E_DB; // Exception
 			}
 			if(tokenInfo != null)//已存在
-				return 103;
+				return (int)ErrorCode.E_ELEMENT_EXISTED;
 			OleDbParameter[] prms = new OleDbParameter[25];
 			prms[0] = new OleDbParameter("@iSerialNumber", OleDbType.Integer);
 			prms[0].Value = Convert.ToInt32(info.chSerialNum);
@@ -291,12 +291,12 @@ namespace RALNEZO.DBAccess
 				else
 					iStatus = SqlHelper.ExecuteNonQuery(cn, CommandType.Text, SQL_TOKEN_INSERT, prms);
 				if(iStatus <= 0)
-					iRet = 102;
+					iRet = (int)ErrorCode.E_UPDATE_FAILED;
 				return iRet;
 			}
 			catch (System.Exception)
 			{
-				return 101; // Exception
+				return (int)ErrorCode.E_DB; // Exception
 			}
 		}
 
@@ -311,8 +311,7 @@ namespace RALNEZO.DBAccess
              DateTime datetime1 = Convert.ToDateTime(date1);
              DateTime datetime2 = Convert.ToDateTime(date2);
              TimeSpan elapsedtime = datetime2 - datetime1;
-             int numWeeks = Convert.ToInt32(elapsedtime.TotalSeconds);
-             return numWeeks;
+             return Convert.ToInt32(elapsedtime.TotalSeconds);
         }
 		/// <summary>
 		/// Update the specific token
@@ -321,7 +320,7 @@ namespace RALNEZO.DBAccess
 		/// <returns></returns>
 		public int Update(SDToken info)
 		{
-			int iRet = 0;
+			int iRet = (int)ErrorCode.E_SUCCESS;
 			OleDbParameter[] prms = new OleDbParameter[25];
 			prms[0] = new OleDbParameter("@iSerialNumber", OleDbType.Integer);
 			prms[0].Value = Convert.ToInt32(info.chSerialNum);
@@ -381,12 +380,12 @@ namespace RALNEZO.DBAccess
 			{
 				int iStatus = SqlHelper.ExecuteNonQuery(SqlHelper.ConnectionString, CommandType.Text, SQL_TOKEN_UPDATE, prms);
 				if(iStatus <= 0)
-					iRet = 102;
+					iRet = (int)ErrorCode.E_UPDATE_FAILED;
 				return iRet;
 			}
 			catch
 			{
-				return 101; // Exception
+				return (int)ErrorCode.E_DB; // Exception
 			}
 		}
 
@@ -523,7 +522,7 @@ namespace RALNEZO.DBAccess
 
 		protected int Delete(int id, OleDbConnection cn)
 		{
-			int iRet = 0;
+			int iRet = (int)ErrorCode.E_SUCCESS;
 			OleDbParameter[] prms = new OleDbParameter[1];
 			prms[0] = new OleDbParameter("@ID", OleDbType.Integer);
 			prms[0].Value = id;
@@ -535,12 +534,12 @@ namespace RALNEZO.DBAccess
 				else
 					iStatus = SqlHelper.ExecuteNonQuery(cn, CommandType.Text, SQL_TOKEN_DELETE, prms);
 				if(iStatus <= 0)
-					iRet = 102;
+					iRet = (int)ErrorCode.E_UPDATE_FAILED;
 				return iRet;
 			}
 			catch(System.Exception)
 			{
-				return 101; // Exception
+				return (int)ErrorCode.E_DB; // Exception
 			}
 		}
 

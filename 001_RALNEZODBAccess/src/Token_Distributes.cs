@@ -39,7 +39,7 @@ namespace RALNEZO.DBAccess
                     foreach (Token_Distribute _info in token_Distributes)
                     {
                         nCode = this.Insert(_info, cn);
-                        if (nCode == 0)
+                        if (nCode == (int)ErrorCode.E_SUCCESS)
                         {
                             curWriteSum += 1; //可用数
                         }
@@ -73,7 +73,7 @@ namespace RALNEZO.DBAccess
         //使用传入的connection来插入数据，作用是可以使用批量插入，降低对象连接数据库的开销
         public int Insert(Token_Distribute info, OleDbConnection cn)
         {
-            int nErrorCode = 0;
+            int nErrorCode = (int)ErrorCode.E_SUCCESS;
             
             OleDbParameter[] parameters = {
                                               new OleDbParameter("@iEngineID", OleDbType.Integer),
@@ -111,7 +111,7 @@ namespace RALNEZO.DBAccess
                 if (nrowCount <= 0)
                 {
                     //插入记录数应该是1条，如果是0条则插入失败 - 102
-                    nErrorCode = 102;
+                    nErrorCode = (int)ErrorCode.E_UPDATE_FAILED;
                 }
                 return nErrorCode;
 
@@ -119,7 +119,7 @@ namespace RALNEZO.DBAccess
             catch (Exception ex)
             {
                 MyLog.Log("Insert data to token_distribute error:" + ex.Message);
-                return 101;  //未知错误
+                return (int)ErrorCode.E_DB;  //未知错误
             }
         }
 
@@ -135,18 +135,18 @@ namespace RALNEZO.DBAccess
         /// <summary>
         /// 根据token的序列号返回token_distribute基本数据库
         /// </summary>
-        /// <param name="iEngiedID">系统管理设置唯一标识ID</param>
+        /// <param name="iEngineID">系统管理设置唯一标识ID</param>
         /// <param name="chTokenSN">token的唯一标识符</param>
         /// <param name="iBranchID">员工的唯一标识ID</param>
         /// <returns></returns>
-        public Token_Distribute Get(int iEngiedID, string chTokenSN, int iBranchID)
+        public Token_Distribute Get(int iEngineID, string chTokenSN, int iBranchID)
         {
             OleDbParameter[] parameters = {
                                               new OleDbParameter("@iEngineID", OleDbType.Integer),
                                               new OleDbParameter("@chTokenSN", OleDbType.VarChar, 20),
                                               new OleDbParameter("@iBranchID", OleDbType.Integer)
                                           };
-            parameters[0].Value = iEngiedID;
+            parameters[0].Value = iEngineID;
             parameters[1].Value = chTokenSN;
             parameters[2].Value = iBranchID;
 

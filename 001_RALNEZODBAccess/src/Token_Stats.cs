@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.OleDb;
 using System.Windows.Forms;
 using Microsoft.ApplicationBlocks.Data;
+using RALNEZO.CommLib;
 using RALNEZO.Model;
 using RALNEZO.DBInterface;
 
@@ -57,7 +58,7 @@ namespace RALNEZO.DBAccess
                     {
                         // All inserts share one open connection. The per-record existence check in
                         // Insert still opens its own connection each time.
-                        if (Insert(info, conn) == 0)
+                        if (Insert(info, conn) == (int)ErrorCode.E_SUCCESS)
                             curWriteSum += 1;
                     }
 
@@ -92,7 +93,7 @@ namespace RALNEZO.DBAccess
         /// </summary>
         public int Insert(Token_Stat info, OleDbConnection cn)
         {
-            int iPos = 0;
+            int iRet = (int)ErrorCode.E_SUCCESS;
             // The duplicate check runs on a new connection from SqlHelper.ConnectionString, even
             // when the caller passes cn. Nothing here ties the check and the insert together, so a
             // record added between the two steps is not caught by code 103.
@@ -103,11 +104,11 @@ namespace RALNEZO.DBAccess
             }
             catch
             {
-                return 101;
+                return (int)ErrorCode.E_DB;
             }
             if (token_Stat != null)
             {
-                return 103;
+                return (int)ErrorCode.E_ELEMENT_EXISTED;
             }
 
             // OleDb binds parameters by position, not by name, so this array's order must match
@@ -174,14 +175,14 @@ namespace RALNEZO.DBAccess
                 // 101. 101 is kept for exceptions only.
                 if (iValue <= 0)
                 {
-                    iPos = 102;
+                    iRet = (int)ErrorCode.E_UPDATE_FAILED;
                 }
 
-                return iPos;
+                return iRet;
             }
             catch
             {
-                return 101;
+                return (int)ErrorCode.E_DB;
             }
 
         }
@@ -195,10 +196,10 @@ namespace RALNEZO.DBAccess
         {
             // A null token is reported as success (0) without touching the database. A caller
             // cannot tell this apart from a real update.
-            int iPos = 0;
+            int iRet = (int)ErrorCode.E_SUCCESS;
             if (info == null)
             {
-                return iPos = 0;
+                return iRet;
             }
 
             // The values bind by position, so the WHERE clause's @iEngineID and @chTokenSN get no
@@ -258,14 +259,14 @@ namespace RALNEZO.DBAccess
                 // because the update then affects zero rows.
                 if (iValue <= 0)
                 {
-                    iPos = 102;
+                    iRet = (int)ErrorCode.E_UPDATE_FAILED;
                 }
 
-                return iPos;
+                return iRet;
             }
             catch
             {
-                return 101;
+                return (int)ErrorCode.E_DB;
             }
 
         }
@@ -304,8 +305,8 @@ namespace RALNEZO.DBAccess
             }
             catch (Exception err)
             {
-                // Lookup errors reach the caller, and the stack trace restarts here. Insert wraps
-                // its call in no try, so such an error there escapes rather than returning 101.
+                // Lookup errors reach the caller, and the stack trace restarts here. Insert turns
+                // such an error into 101.
                 throw err;
             }
 

@@ -116,11 +116,11 @@ namespace RALNEZO.DBDB2
             }
         }
 
-        public Token_Distribute Get(int iEngiedID, string chTokenSN, int iBranchID)
+        public Token_Distribute Get(int iEngineID, string chTokenSN, int iBranchID)
         {
             DB2Parameter[] sqlParams = new DB2Parameter[3];
             sqlParams[0] = new DB2Parameter("@iEngineID", DB2Type.BigInt);
-            sqlParams[0].Value = iEngiedID;
+            sqlParams[0].Value = iEngineID;
 
             sqlParams[1] = new DB2Parameter("@chTokenSN", DB2Type.VarChar, 20);
             sqlParams[1].Value = chTokenSN;

@@ -139,12 +139,12 @@ namespace RALNEZO.DBMysql
 
         }
 
-        public Token_Distribute Get(int iEngiedID, string chTokenSN, int iBranchID)
+        public Token_Distribute Get(int iEngineID, string chTokenSN, int iBranchID)
         {
             MySqlParameter[] para = new MySqlParameter[3];
 
             para[0] = new MySqlParameter("?iEngineID", MySqlDbType.Int32);
-            para[0].Value = iEngiedID;
+            para[0].Value = iEngineID;
 
             para[1] = new MySqlParameter("?chTokenSN", MySqlDbType.VarChar, 20);
             para[1].Value = chTokenSN;

@@ -138,15 +138,15 @@ namespace RALNEZO.DBOracle
 		/// <summary>
 		/// 获取一个钥匙发放类
 		/// </summary>
-		/// <param name="iEngiedID">引擎编号</param>
+		/// <param name="iEngineID">引擎编号</param>
 		/// <param name="chTokenSN">钥匙串号</param>
 		/// <param name="iBranchID">业务单位编码</param>
 		/// <returns></returns>
-		public Token_Distribute Get( int iEngiedID, string chTokenSN, int iBranchID )   
+		public Token_Distribute Get( int iEngineID, string chTokenSN, int iBranchID )   
 		{
 			OracleParameter[]parm=new OracleParameter[3];
 			parm[0]=new OracleParameter("iEngineID",OracleType.Int32);
-			parm[0].Value=iEngiedID;
+			parm[0].Value=iEngineID;
 			parm[1]=new OracleParameter("chTokenSN",OracleType.VarChar,20);
 			parm[1].Value=chTokenSN;
 			parm[2]=new OracleParameter("iBranchID",OracleType.Int32);

@@ -121,16 +121,16 @@ namespace RALNEZO.DBSqlServer
         /// <summary>
         /// 按主键(iEngineID, chTokenSN, iBranchID) 获取
         /// </summary>
-        /// <param name="iEngiedID"></param>
+        /// <param name="iEngineID"></param>
         /// <param name="chTokenSN"></param>
         /// <param name="iBranchID"></param>
         /// <returns></returns>
-        public Token_Distribute Get(int iEngiedID, string chTokenSN, int iBranchID)
+        public Token_Distribute Get(int iEngineID, string chTokenSN, int iBranchID)
         {
             SqlParameter[] parameters = new SqlParameter[3];
 
             parameters[0] = new SqlParameter("@iEngineID", SqlDbType.Int);
-            parameters[0].Value = iEngiedID;
+            parameters[0].Value = iEngineID;
             parameters[1] = new SqlParameter("@chTokenSN", SqlDbType.NVarChar, 20);
             parameters[1].Value = chTokenSN;
             parameters[2] = new SqlParameter("@iBranchID", SqlDbType.Int);

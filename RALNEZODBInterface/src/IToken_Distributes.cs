@@ -10,6 +10,6 @@ namespace RALNEZO.DBInterface
 	{
 		void BatchInsert(ArrayList token_Distributes, ref int curWriteSum);
 		int Insert(Token_Distribute info);
-		Token_Distribute Get(int iEngiedID, string chTokenSN, int iBranchID);
+		Token_Distribute Get(int iEngineID, string chTokenSN, int iBranchID);
 	}
 }
