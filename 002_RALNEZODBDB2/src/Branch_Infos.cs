@@ -26,7 +26,6 @@ namespace RALNEZO.DBDB2
             paras[0].Value = chBranchName;
 
             DataSet dataSet = new DataSet();
-            DataTable dataTable = new DataTable();
             try
             {
                 dataSet = SqlHelper.ExecuteDataset(SqlHelper.ConnectionString, CommandType.Text, Branch_Infos.SQL_BRANCH_INFO_GET_BY_NAME, paras);

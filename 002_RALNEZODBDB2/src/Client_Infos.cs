@@ -3,6 +3,7 @@ using System.Data;
 using System.Collections;
 using IBM.Data.DB2;
 using Microsoft.ApplicationBlocks.Data;
+using RALNEZO.CommLib;
 using RALNEZO.Database.DBData;
 using RALNEZO.DBInterface;
 using RALNEZO.Model;
@@ -44,7 +45,7 @@ namespace RALNEZO.DBDB2
 					foreach(Client_Info info in client_Infos)
 					{
 						//新增成功后,进度计数器加1
-						if(Insert(info,cn)==0)
+						if(Insert(info,cn)==(int)ErrorCode.E_SUCCESS)
 							curWriteSum++;
 					}
 					cn.Close();
@@ -78,7 +79,7 @@ namespace RALNEZO.DBDB2
 		/// </summary>
 		protected int Insert(Client_Info info,DB2Connection cn)
 		{
-			int iError=0;
+			int iError=(int)ErrorCode.E_SUCCESS;
 			//先判断要插入的数据是否已经存在，如果存在就直接返回
 			Client_Info oldinfo=null;
 			try
@@ -87,11 +88,11 @@ namespace RALNEZO.DBDB2
 			}
 			catch
 			{
-				return 101;
+				return (int)ErrorCode.E_DB;
 			}
 			if(oldinfo!=null)
 			{
-				return 103;
+				return (int)ErrorCode.E_ELEMENT_EXISTED;
 			}
 		
 			// The array order and the names must match the placeholders in SQL_CLIENT_INFO_INSERT,
@@ -198,14 +199,14 @@ namespace RALNEZO.DBDB2
 				// iError at 0, meaning success.
 				if(iRet<=0)
 				{
-					iError=102;
+					iError=(int)ErrorCode.E_UPDATE_FAILED;
 				}
 				return iError;
 			}
 			catch
 			{
 				// Any exception during execution is turned into 101 and is not propagated.
-				return 101;
+				return (int)ErrorCode.E_DB;
 			}
 		}//end of method
 
@@ -281,12 +282,12 @@ namespace RALNEZO.DBDB2
 		/// <returns></returns>
 		public int Delete(Client_Info clientinfo)
 		{
-			int iError=0;
+			int iError=(int)ErrorCode.E_SUCCESS;
 
 			if(clientinfo==null)
 			{
 				// A null argument returns 0, the same code as a successful delete.
-				return iError=0;
+				return iError;
 			}
 			DB2Parameter[] sqlParms=new DB2Parameter[1];
 			sqlParms[0]=new DB2Parameter("@chClientID",DB2Type.Char,20);
@@ -298,13 +299,13 @@ namespace RALNEZO.DBDB2
 				// 102 here means no row matched the ID.
 				if(iRet<=0)
 				{
-					iError=102;
+					iError=(int)ErrorCode.E_UPDATE_FAILED;
 				}
 				return iError;
 			}
 			catch
 			{
-				return 101;
+				return (int)ErrorCode.E_DB;
 			}
 		}//end of method
         

@@ -65,7 +65,7 @@ namespace RALNEZO.DBDB2
                     foreach (DCSHPDATA info in pdataList)
                     {
                         int result = Insert(info, conn);
-                        if (result == 0)
+                        if (result == (int)ErrorCode.E_SUCCESS)
                         {
                             //初始化DC_Token_Stat
                             tokenStat = CreateTokenStat(info, isDisable, tempPassword, assignTO);
@@ -100,9 +100,9 @@ namespace RALNEZO.DBDB2
             curSum = 0;
             curWriteSum = 0;
             int count = 0;
-            IntPtr dataPointer = new IntPtr();
-            int file_handle = 0;
-            int iret = DCSH_SAE_Api.DCSHSAInitBINRead(seedsFilePath, out dataPointer, out count, out file_handle);
+            IntPtr hBinFile = new IntPtr();
+            int way = 0;
+            int iret = DCSH_SAE_Api.DCSHSAInitBINRead(seedsFilePath, out hBinFile, out count, out way);
             if (iret == 0)
             {
                 totalSum = count;
@@ -128,8 +128,7 @@ namespace RALNEZO.DBDB2
                         for (int i = 0; i < count; i++)
                         {
                             DCSHPDATA info = new DCSHPDATA();
-                            DC_Token model = new DC_Token();
-                            iret = DCSH_SAE_Api.DCSHSAReadBINRec(secretKeyFilePath, dataPointer, info, i, file_handle);
+                            iret = DCSH_SAE_Api.DCSHSAReadBINRec(secretKeyFilePath, hBinFile, info, i, way);
                             if (iret == 0)
                             {
                                 if (isDisable == "1")
@@ -147,7 +146,7 @@ namespace RALNEZO.DBDB2
                                                 if (iret == 0)
                                                 {
                                                     int result = Insert(info, conn);
-                                                    if (result == 0)
+                                                    if (result == (int)ErrorCode.E_SUCCESS)
                                                     {
                                                         //初始化DC_Token_Stat
                                                         tokenStat = CreateTokenStat(info, isDisable, tempPassword, assignTO);
@@ -168,7 +167,7 @@ namespace RALNEZO.DBDB2
                                 else
                                 {
                                     int result = Insert(info, conn);
-                                    if (result == 0)
+                                    if (result == (int)ErrorCode.E_SUCCESS)
                                     {
                                         //初始化DC_Token_Stat
                                         tokenStat = CreateTokenStat(info, isDisable, tempPassword, assignTO);
@@ -197,7 +196,7 @@ namespace RALNEZO.DBDB2
                     MyLog.Log("Insert data to dc_token error:" + e.Message);
                 }
                 //结束取seed文件
-                DCSH_SAE_Api.DCSHSAExitBINRead(dataPointer);
+                DCSH_SAE_Api.DCSHSAExitBINRead(hBinFile);
             }
             return iret;
         }
@@ -335,7 +334,7 @@ namespace RALNEZO.DBDB2
         /// <returns></returns>
         protected int Insert(DCSHPDATA info, DB2Connection cn)
         {
-            int result = 0;
+            int result = (int)ErrorCode.E_SUCCESS;
             DB2Parameter[] paras = new DB2Parameter[29];
             paras[0] = new DB2Parameter("@iSerialNumber", DB2Type.BigInt);
             paras[0].Value = info.iSerialNumber.ToString();
@@ -412,14 +411,14 @@ namespace RALNEZO.DBDB2
                 
                 if (iRecords <= 0)
                 {
-                    result = 102;
+                    result = (int)ErrorCode.E_UPDATE_FAILED;
                 }
                 return result;
             }
             catch (Exception e)
             {
                 CommLib.MyLog.Log("Insert data to dc_token error:" + e.Message);
-                return 101;
+                return (int)ErrorCode.E_DB;
             }
 
         }
@@ -432,8 +431,7 @@ namespace RALNEZO.DBDB2
         public static string CharToString(char c)
         {
             c = (char)(c + 48);
-            string str = c.ToString();
-            return str;
+            return c.ToString();
         }
 
         /// <summary>

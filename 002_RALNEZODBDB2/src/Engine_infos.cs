@@ -29,7 +29,6 @@ namespace RALNEZO.DBDB2
             #endregion
 
             DataSet dataset = new DataSet();
-            DataTable dataTable = new DataTable();
             try
             {
                 dataset = SqlHelper.ExecuteDataset(SqlHelper.ConnectionString, CommandType.Text, SQL_ENGINE_INFO_GET_BY_NAME, sqlParams);

@@ -56,7 +56,7 @@ namespace RALNEZO.DBDB2
 					foreach(SDToken info in tokens)
 					{
 						iRet = Insert(info, isEnable, cn );
-						if( iRet == 0 ) curWriteSum++;
+						if( iRet == (int)ErrorCode.E_SUCCESS ) curWriteSum++;
 					}
 
 					cn.Close();
@@ -68,12 +68,12 @@ namespace RALNEZO.DBDB2
 			}
 		}
 
-		public  void BatchInsert1 ( System.Collections.ArrayList tokens, System.String tempPassword, System.String isDisable, string assignTO, ref int curWriteSum )
+		public  void BatchInsert1 ( System.Collections.ArrayList tokens, string tempPassword, string isDisable, string assignTO, ref int curWriteSum )
 		{
 			Token_Stats       doToken_Stats       = new Token_Stats();
 			Model.Token_Stat        mdToken_Stat        = new Model.Token_Stat();
 			Branch_Infos     branch_Infos     = new Branch_Infos();
-			Token_Distributes doToken_Distribute = new Token_Distributes();
+			Token_Distributes doToken_Distributes = new Token_Distributes();
 			Model.Token_Distribute mdToken_Distribute = new Model.Token_Distribute();
 			int idBranch = 0;
 			if ( assignTO != "" )
@@ -96,14 +96,14 @@ namespace RALNEZO.DBDB2
 					foreach(SDToken info in tokens)
 					{
 						iRet = Insert(info, isDisable, cn );
-						if( iRet == 0 )
+						if( iRet == (int)ErrorCode.E_SUCCESS )
 						{
 							mdToken_Stat = CreateTokenStat( info, isDisable , tempPassword, assignTO );
 							doToken_Stats.Insert( mdToken_Stat, cn );
 							if ( idBranch > 0  )
 							{
 								mdToken_Distribute = CreateToken_Distribute( info, idBranch );
-								doToken_Distribute.Insert( mdToken_Distribute, cn );
+								doToken_Distributes.Insert( mdToken_Distribute, cn );
 							}
 							
 							curWriteSum++;
@@ -136,7 +136,7 @@ namespace RALNEZO.DBDB2
 		public Model.Token_Stat CreateTokenStat( SDToken token, string isDisable, string temppassword, string assignTo )
 		{
 			Model.Token_Stat tokenstat = new Model.Token_Stat();
-			string strNow, strTemp1, strTemp2;
+			string strNow, strCryptText, strSalt;
 			DateTime dtNow = DateTime.Now;
 
 			strNow = dtNow.ToString("yyyy-MM-dd HH:mm:ss");
@@ -158,18 +158,18 @@ namespace RALNEZO.DBDB2
 			tokenstat.CLock = "0";
 			tokenstat.ChLockTime = strNow;
 
-			strTemp2 =  "SALT_PLACEHOLDER";
-			strTemp1 =  "000000"+strTemp2;
-			tokenstat.ChStaticPwd = MD5Code( strTemp1 );
+			strSalt =  "SALT_PLACEHOLDER";
+			strCryptText =  "000000"+strSalt;
+			tokenstat.ChStaticPwd = MD5Code( strCryptText );
 
-			strTemp1 =  temppassword + strTemp2 ;
-			tokenstat.ChTempPwd = MD5Code( strTemp1 );
+			strCryptText =  temppassword + strSalt ;
+			tokenstat.ChTempPwd = MD5Code( strCryptText );
 			tokenstat.CTempEnabled = "0";
 
 			tokenstat.IErrorCounts  = 0;
 
-			strTemp1 =  "1234567890987654321"+strTemp2;
-			tokenstat.ChServiceCode = MD5Code( strTemp1 );
+			strCryptText =  "1234567890987654321"+strSalt;
+			tokenstat.ChServiceCode = MD5Code( strCryptText );
 
 			tokenstat.ChBirthTime = token.dateBirth.AddHours(-8).ToString("yyyy-MM-dd HH:mm:ss");
 			tokenstat.ChDeathTime= token.dateDeath.AddHours(-8).ToString("yyyy-MM-dd HH:mm:ss");
@@ -201,19 +201,19 @@ namespace RALNEZO.DBDB2
 
 		#region IRsa_Tokens 成员
 
-		public int Insert(RALNEZO.Database.DBData.SDToken info)
+		public int Insert(SDToken info)
 		{
 			return Insert( info, "0", null );
 		}
 
-		protected int Insert(RALNEZO.Database.DBData.SDToken info, string isEnable, DB2Connection cn )
+		protected int Insert(SDToken info, string isEnable, DB2Connection cn )
 		{
-			int iRet = 0;
+			int iRet = (int)ErrorCode.E_SUCCESS;
 
-			RALNEZO.Database.DBData.SDToken existInfo = Get( info.chSerialNum );
+			SDToken existInfo = Get( info.chSerialNum );
 			if( existInfo != null )
 			{
-				return 103;
+				return (int)ErrorCode.E_ELEMENT_EXISTED;
 			}
 
 			DB2Parameter[] paras = new DB2Parameter[25];
@@ -285,14 +285,14 @@ namespace RALNEZO.DBDB2
 					tmpRet = SqlHelper.ExecuteNonQuery( cn, CommandType.Text, SQL_TOKEN_INSERT, paras);
 				if( tmpRet <= 0 )
 				{
-					iRet = 102;
+					iRet = (int)ErrorCode.E_UPDATE_FAILED;
 				}
 				return iRet;
 			}
 			catch(Exception ex)
 			{
 				System.Windows.Forms.MessageBox.Show("操作数据库错误："+ex.ToString());		
-				return 101;
+				return (int)ErrorCode.E_DB;
 			}
 		}
 
@@ -301,12 +301,11 @@ namespace RALNEZO.DBDB2
 			System.DateTime t1 = Convert.ToDateTime(date1);
 			System.DateTime t2 = Convert.ToDateTime(date2);
 			TimeSpan span = t2 - t1;  //时间差的计算结果是一个TimeSpan对象，表示一个时间间隔
-			int difSeconds = Convert.ToInt32(span.TotalSeconds);
-			return difSeconds;
+			return Convert.ToInt32(span.TotalSeconds);
 		}
-		public int Update(RALNEZO.Database.DBData.SDToken info)
+		public int Update(SDToken info)
 		{
-			int iRet = 0;
+			int iRet = (int)ErrorCode.E_SUCCESS;
 
 			DB2Parameter[] paras = new DB2Parameter[25];
 			paras[0] = new DB2Parameter("@iSerialNumber",DB2Type.Integer);
@@ -372,17 +371,17 @@ namespace RALNEZO.DBDB2
 				int tmpRet = SqlHelper.ExecuteNonQuery(SqlHelper.ConnectionString, CommandType.Text, SQL_TOKEN_UPDATE, paras);
 				if( tmpRet <= 0 )
 				{
-					iRet = 102;
+					iRet = (int)ErrorCode.E_UPDATE_FAILED;
 				}
 				return iRet;
 			}
 			catch
 			{
-				return 101;
+				return (int)ErrorCode.E_DB;
 			}
 		}
 
-		public RALNEZO.Database.DBData.SDToken Get(int id)
+		public SDToken Get(int id)
 		{
 			DB2Parameter[] paras = new DB2Parameter[1];
 			paras[0] = new DB2Parameter("@ID",DB2Type.Integer);
@@ -408,7 +407,7 @@ namespace RALNEZO.DBDB2
 			return info;
 		}
 
-		public RALNEZO.Database.DBData.SDToken Get(string tokenSerial)
+		public SDToken Get(string tokenSerial)
 		{
 			DB2Parameter[] paras = new DB2Parameter[1];
 			paras[0] = new DB2Parameter("@SerialNum", DB2Type.Char,12);
@@ -490,7 +489,7 @@ namespace RALNEZO.DBDB2
 
 		protected int Delete( int id, DB2Connection cn)
 		{
-			int iRet=0;
+			int iRet=(int)ErrorCode.E_SUCCESS;
 			DB2Parameter[] paras = new DB2Parameter[1];
 			paras[0] = new DB2Parameter("@ID",DB2Type.Integer);
 			paras[0].Value = id;
@@ -503,13 +502,13 @@ namespace RALNEZO.DBDB2
 					tmpRet = SqlHelper.ExecuteNonQuery(cn, CommandType.Text, SQL_TOKEN_DELETE, paras);
 				if( tmpRet <= 0 )
 				{
-					iRet = 102;
+					iRet = (int)ErrorCode.E_UPDATE_FAILED;
 				}
 				return iRet;
 			}
 			catch
 			{
-				return 101;
+				return (int)ErrorCode.E_DB;
 			}
 		}
 
@@ -541,7 +540,7 @@ namespace RALNEZO.DBDB2
 			return list;
 		}
 
-		public static void CommonGet(RALNEZO.Database.DBData.SDToken info, DB2DataReader reader)
+		public static void CommonGet(SDToken info, DB2DataReader reader)
 		{
 			if(info == null) info = new SDToken();
 			if(reader ==null)  return;
@@ -549,10 +548,10 @@ namespace RALNEZO.DBDB2
 			{
 				info.iID = Convert.ToInt32(reader["iID"]);
 				info.chSerialNum = reader["chSerialNumber"].ToString();
-				int bt = Convert.ToInt32(reader["iBirth"]);
-				info.dateBirth = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(bt).AddHours(8);
-				int des = Convert.ToInt32(reader["iDeath"]);
-				info.dateDeath = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(des).AddHours(8);
+				int ibirth = Convert.ToInt32(reader["iBirth"]);
+				info.dateBirth = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(ibirth).AddHours(8);
+				int ideath = Convert.ToInt32(reader["iDeath"]);
+				info.dateDeath = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(ideath).AddHours(8);
 				info.chNickname = reader["chNickName"].ToString();
 				info.iNumDigits = Convert.ToInt32(reader["iLenPrn"]);
 				info.btDBFormat = Convert.ToByte(reader["cDbFormat"]);
@@ -564,8 +563,8 @@ namespace RALNEZO.DBDB2
 				info.iUserID = 0;
 				info.bEnabled = Convert.ToBoolean(Convert.ToInt32(reader["cEnabled"]));
 				info.bHexPrn = Convert.ToBoolean(Convert.ToInt32(reader["cHexPrn"]));
-				int last = Convert.ToInt32(reader["iLastLogin"]);
-				info.dateLastLogin = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(last).AddHours(8);
+				int ilastlogin = Convert.ToInt32(reader["iLastLogin"]);
+				info.dateLastLogin = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(ilastlogin).AddHours(8);
 				info.iNextTCodeStatus = Convert.ToInt32(reader["cPrnMode"]);
 				info.iType =Convert.ToInt32(reader["cTokenType"]);
 			}

@@ -4,6 +4,7 @@ using RALNEZO.Model;
 using System.Data;
 using Microsoft.ApplicationBlocks.Data;
 using System.Windows.Forms;
+using RALNEZO.CommLib;
 using RALNEZO.DBInterface;
 
 namespace RALNEZO.DBDB2
@@ -42,10 +43,10 @@ namespace RALNEZO.DBDB2
 
         public int Update(Server_Config info)
         {
-            int iError = 0;
+            int iError = (int)ErrorCode.E_SUCCESS;
             if (null == info)
             {
-                return 151;
+                return (int)ErrorCode.E_PARAM_NULL;
             }
 
             DB2Parameter[] sqlParams = new DB2Parameter[4];
@@ -63,13 +64,13 @@ namespace RALNEZO.DBDB2
                 int iResult = SqlHelper.ExecuteNonQuery(SqlHelper.ConnectionString, CommandType.Text, SQL_SERVER_CONFIG_UPDATE, sqlParams);
                 if (iResult <= 0)
                 {
-                    iError = 102;
+                    iError = (int)ErrorCode.E_UPDATE_FAILED;
                 }
                 return iError;
             }
             catch
             {
-                return 101;
+                return (int)ErrorCode.E_DB;
             }
 
         }

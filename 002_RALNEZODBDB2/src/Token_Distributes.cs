@@ -38,7 +38,7 @@ namespace RALNEZO.DBDB2
                     foreach (Token_Distribute info in token_Distributes)
                     {
                         int iFlag = Insert(info, cn);
-                        if (iFlag == 0)
+                        if (iFlag == (int)ErrorCode.E_SUCCESS)
                         {
                             curWriteSum = curWriteSum + 1;
                         }
@@ -65,7 +65,7 @@ namespace RALNEZO.DBDB2
         /// <returns>0：无错误，101：未知错误，102：insert后结果为0</returns>
         public int Insert(Token_Distribute info, DB2Connection cn)
         {
-            int iError = 0;
+            int iError = (int)ErrorCode.E_SUCCESS;
             DB2Parameter[] sqlParams = new DB2Parameter[8];
             sqlParams[0] = new DB2Parameter("@iEngineID", DB2Type.BigInt);
             sqlParams[0].Value = info.IEngineID;
@@ -105,14 +105,14 @@ namespace RALNEZO.DBDB2
                 }
                 if (iResult <= 0)
                 {
-                    iError = 102;
+                    iError = (int)ErrorCode.E_UPDATE_FAILED;
                 }
                 return iError;
             }
             catch (Exception e)
             {
                 MyLog.Log("Insert data to token_distribute error:" + e.Message);
-                return 101;
+                return (int)ErrorCode.E_DB;
             }
         }
 

@@ -4,6 +4,7 @@ using Microsoft.ApplicationBlocks.Data;
 using System.Collections;
 using System.Windows.Forms;
 using IBM.Data.DB2;
+using RALNEZO.CommLib;
 using RALNEZO.DBInterface;
 
 namespace RALNEZO.DBDB2
@@ -120,7 +121,7 @@ namespace RALNEZO.DBDB2
 					// InvalidCastException inside the try.
 					foreach (RALNEZO.Model.Token_Stat token_Stat in token_Stats)
 					{
-						if (this.Insert(token_Stat, conn) == 0)
+						if (this.Insert(token_Stat, conn) == (int)ErrorCode.E_SUCCESS)
 							curWriteSum = curWriteSum + 1;
 					}
 					conn.Close();
@@ -151,27 +152,27 @@ namespace RALNEZO.DBDB2
 		{
 			int status;
 		
-			status = 0;
+			status = (int)ErrorCode.E_SUCCESS;
 
 			//The record is exist or not
-			RALNEZO.Model.Token_Stat myModel;
+			RALNEZO.Model.Token_Stat existInfo;
 
 			// The lookup runs on its own connection, not on cn. A database error here becomes
 			// status 101.
 			try
 			{
-				myModel = Get(info.IEngineID, info.ChTokenSN);
+				existInfo = Get(info.IEngineID, info.ChTokenSN);
 			}
 			catch
 			{
-				return (101);
+				return (int)ErrorCode.E_DB;
 			}
 
 			// Status codes: 0 inserted, 102 no row affected, 101 exception during the insert, 103
 			// a row with this engine ID and serial already exists.
-			if (myModel != null)
+			if (existInfo != null)
 			{
-				return (103);
+				return (int)ErrorCode.E_ELEMENT_EXISTED;
 			}
 
 			// Parameter order must match the indexes assigned below and the column list in
@@ -241,14 +242,14 @@ namespace RALNEZO.DBDB2
 
 				if (rows <= 0)
 				{
-					status = 102;
+					status = (int)ErrorCode.E_UPDATE_FAILED;
 				}
 
 				return status;
 			}
 			catch (Exception e)
 			{
-				return (101);
+				return (int)ErrorCode.E_DB;
 			}
 		}
 		
@@ -261,12 +262,12 @@ namespace RALNEZO.DBDB2
 		{
 			int status;
 		
-			status = 0;
+			status = (int)ErrorCode.E_SUCCESS;
 
 			// A null token is reported as success (0) without touching the database.
 			if (info == null)
 			{
-				return status = 0;
+				return status;
 			}
 
 			DB2Parameter[] parameters = new DB2Parameter[]
@@ -326,14 +327,14 @@ namespace RALNEZO.DBDB2
 				// Zero rows means no record matched the engine ID and serial.
 				if (rows <= 0)
 				{
-					status = 102;
+					status = (int)ErrorCode.E_UPDATE_FAILED;
 				}
 
 				return status;
 			}
 			catch (Exception e)
 			{
-				return (101);
+				return (int)ErrorCode.E_DB;
 			}
 		}
 		
@@ -490,7 +491,7 @@ namespace RALNEZO.DBDB2
 		/// <returns></returns>
 		public DataTable GetTokenBySearchCondition(string engineID,string tokenType,string tokenSN)
 		{
-			string SQL_TOKEN_STAT = "select * from token_stat where 1=1 ";
+			string strSQL = "select * from token_stat where 1=1 ";
 			// An empty array is passed when no serial filter applies, so the SQL text never
 			// contains an unbound parameter marker.
 			DB2Parameter[] parameters = new DB2Parameter[0];
@@ -499,29 +500,29 @@ namespace RALNEZO.DBDB2
 			{
 				// Convert.ToInt32 runs before the value enters the SQL text, so anything that is
 				// not an integer throws FormatException instead of being appended.
-				SQL_TOKEN_STAT = SQL_TOKEN_STAT + " and iEngineID=" + Convert.ToInt32(engineID);
+				strSQL = strSQL + " and iEngineID=" + Convert.ToInt32(engineID);
 			}
 			if (tokenType != null && tokenType.Length > 0)
 			{
-				SQL_TOKEN_STAT = SQL_TOKEN_STAT + " and iTokenType=" + Convert.ToInt32(tokenType);
+				strSQL = strSQL + " and iTokenType=" + Convert.ToInt32(tokenType);
 			}
 			if (tokenSN != null && tokenSN.Length > 0)
 			{
 				// The serial matches as a substring. For example, "123" also finds "A1234".
-				SQL_TOKEN_STAT = SQL_TOKEN_STAT + " and chTokenSN like @chTokenSN";
+				strSQL = strSQL + " and chTokenSN like @chTokenSN";
 				// VarChar is used rather than Char, so the pattern is not blank-padded, which
 				// would spoil the trailing % match.
 				parameters = new DB2Parameter[] { new DB2Parameter("@chTokenSN", DB2Type.VarChar) };
 				parameters[0].Value = "%" + tokenSN + "%";
 			}
-			SQL_TOKEN_STAT = SQL_TOKEN_STAT + " order by iEngineID, iTokenType, chTokenSN";
+			strSQL = strSQL + " order by iEngineID, iTokenType, chTokenSN";
 			
 			DataSet dsTmp = new DataSet();
 			DataTable dt = new DataTable();
 
 			try
 			{
-				dsTmp = SqlHelper.ExecuteDataset(SqlHelper.ConnectionString, CommandType.Text, SQL_TOKEN_STAT, parameters);
+				dsTmp = SqlHelper.ExecuteDataset(SqlHelper.ConnectionString, CommandType.Text, strSQL, parameters);
 			}
 			catch(Exception e)
 			{
@@ -544,48 +545,48 @@ namespace RALNEZO.DBDB2
 		/// <returns></returns>
 		public DataTable GetTokenByTime(string engineID,string tokenType,string dtime)
 		{
-			string SQL_TOKEN_STAT = "select * from token_stat where 1=1 ";
+			string strSQL = "select * from token_stat where 1=1 ";
 			string nowTime;
 			
 			nowTime  = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 
 			if (engineID != null && engineID.Length > 0)
 			{
-				SQL_TOKEN_STAT = SQL_TOKEN_STAT + " and iEngineID=" + Convert.ToInt32(engineID);
+				strSQL = strSQL + " and iEngineID=" + Convert.ToInt32(engineID);
 			}
 			if (tokenType != null && tokenType.Length > 0)
 			{
-				SQL_TOKEN_STAT = SQL_TOKEN_STAT + " and iTokenType=" + Convert.ToInt32(tokenType);
+				strSQL = strSQL + " and iTokenType=" + Convert.ToInt32(tokenType);
 			}
             if (dtime != null && dtime.Length > 0)
             {
-				DateTime nt = DateTime.Now ;
+				DateTime now = DateTime.Now ;
 
 				// dtime is a number of days and may be fractional or negative. For example, "30"
 				// selects tokens whose death time lies between now and 30 days from now. A
 				// non-numeric value throws FormatException here, outside the try.
-				DateTime mt = nt.AddDays(Convert.ToDouble(dtime));
-				dtime = mt.ToString("yyyy-MM-dd HH:mm:ss" );
+				DateTime endTime = now.AddDays(Convert.ToDouble(dtime));
+				dtime = endTime.ToString("yyyy-MM-dd HH:mm:ss" );
 
                 // The times are stored as "yyyy-MM-dd HH:mm:ss" text, and that fixed-width format
                 // sorts the same lexically as chronologically. That is why string comparison gives
                 // a time window.
-                SQL_TOKEN_STAT = SQL_TOKEN_STAT + " and chDeathTime < '" + dtime + "' and chDeathTime > '" + nowTime + "'";
+                strSQL = strSQL + " and chDeathTime < '" + dtime + "' and chDeathTime > '" + nowTime + "'";
             }
 			else
 			{
 				dtime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-				SQL_TOKEN_STAT = SQL_TOKEN_STAT + " and chDeathTime < '" + dtime + "'";
+				strSQL = strSQL + " and chDeathTime < '" + dtime + "'";
 			}
 
-			SQL_TOKEN_STAT = SQL_TOKEN_STAT + " order by iEngineID, iTokenType, chTokenSN";
+			strSQL = strSQL + " order by iEngineID, iTokenType, chTokenSN";
 
 			DataSet dsTmp = new DataSet();
 			DataTable dt = new DataTable();
 
 			try
 			{
-				dsTmp = SqlHelper.ExecuteDataset(SqlHelper.ConnectionString, CommandType.Text, SQL_TOKEN_STAT);
+				dsTmp = SqlHelper.ExecuteDataset(SqlHelper.ConnectionString, CommandType.Text, strSQL);
 			}
 			catch(Exception e)
 			{

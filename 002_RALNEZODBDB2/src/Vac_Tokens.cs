@@ -53,7 +53,7 @@ namespace RALNEZO.DBDB2
                     {
                         strTokenSn = info.chSerial.Substring(0, 10);
                         iErrorflag = Insert(info, cn);
-                        if (iErrorflag == 0)
+                        if (iErrorflag == (int)ErrorCode.E_SUCCESS)
                         {
                             tokenStatsInfo = CreateTokenStat(strTokenSn, isDisable, tempPassword, assignTO);
 
@@ -85,7 +85,7 @@ namespace RALNEZO.DBDB2
         /// <returns>0：无错误，101：未知错误，102：insert后结果为0</returns>
         public int Insert(Vac_Token info, DB2Connection cn)
         {
-            int iError = 0;
+            int iError = (int)ErrorCode.E_SUCCESS;
             DB2Parameter[] sqlParams = new DB2Parameter[6];
             sqlParams[0] = new DB2Parameter("@chSerial", DB2Type.VarChar, 11);
             sqlParams[0].Value = info.chSerial.ToString();
@@ -120,14 +120,14 @@ namespace RALNEZO.DBDB2
                 }
                 if (iResult <= 0)
                 {
-                    iError = 102;
+                    iError = (int)ErrorCode.E_UPDATE_FAILED;
                 }
                 return iError;
             }
             catch (Exception e)
             {
                 MyLog.Log("Insert data to vac_token error:" + e.Message);
-                return 101;
+                return (int)ErrorCode.E_DB;
             }
         }
 
@@ -158,15 +158,15 @@ namespace RALNEZO.DBDB2
         public Token_Stat CreateTokenStat(string chSerial,string isDisable,string temppassword,string assigneTo)
         {
             Token_Stat info = new Token_Stat();
-            string strHexRander;
-            string strHexHost;
-            DateTime tmepTime = DateTime.Now;
-            strHexRander = tmepTime.ToString("yyyy-MM-dd HH:mm:ss");
+            string strText;
+            string strSalt;
+            DateTime currentTime = DateTime.Now;
+            strText = currentTime.ToString("yyyy-MM-dd HH:mm:ss");
             info.IEngineID = 3;
             info.ChTokenSN = chSerial;
             info.ITokenType = 0;
             info.CDestroyed = "0";
-            info.ChDestroyedTime = strHexRander;
+            info.ChDestroyedTime = strText;
             if (isDisable == "1")
             {
                 info.CDisabled = "0";
@@ -175,23 +175,23 @@ namespace RALNEZO.DBDB2
             {
                 info.CDisabled = "1";
             }
-            info.ChDisabledTime = strHexRander;
+            info.ChDisabledTime = strText;
             info.CLost = "0";
-            info.ChLostTime = strHexRander;
+            info.ChLostTime = strText;
             info.CLock = "0";
-            info.ChLockTime = strHexRander;
-            strHexHost = "032848";
-            strHexRander = "000000" + strHexHost;
-            info.ChStaticPwd =  MD5Code(strHexRander);
-            strHexRander = temppassword + strHexHost;
-            info.ChTempPwd =  MD5Code(strHexRander);
+            info.ChLockTime = strText;
+            strSalt = "032848";
+            strText = "000000" + strSalt;
+            info.ChStaticPwd =  MD5Code(strText);
+            strText = temppassword + strSalt;
+            info.ChTempPwd =  MD5Code(strText);
             info.CTempEnabled = "0";
             info.IErrorCounts = 0;
-             strHexRander = "1234567890987654321" + strHexHost;
-            info.ChServiceCode =  MD5Code(strHexRander);
+             strText = "1234567890987654321" + strSalt;
+            info.ChServiceCode =  MD5Code(strText);
             info.ChBirthTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             info.ChDeathTime = DateTime.Now.AddYears(5).ToString("yyyy-MM-dd HH:mm:ss");
-            info.ChImportTime = tmepTime.ToString("yyyy-MM-dd HH:mm:ss");
+            info.ChImportTime = currentTime.ToString("yyyy-MM-dd HH:mm:ss");
             if ("" != assigneTo)
             {
                 info.ChReserved = "1";
