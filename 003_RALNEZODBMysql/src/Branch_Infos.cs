@@ -27,7 +27,6 @@ namespace RALNEZO.DBMysql
                                      };
             parms[0].Value = chBranchName;
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
             try
             {
                 // Query errors are only logged, so a failure looks the same to the caller as a

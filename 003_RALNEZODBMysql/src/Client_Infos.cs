@@ -89,17 +89,17 @@ namespace RALNEZO.DBMysql
             int ret = (int)ErrorCode.E_SUCCESS;
 
             //检查记录是否已经存在
-            Client_Info temp = null;
+            Client_Info existInfo = null;
             try
             {
-                temp = Get(info);
+                existInfo = Get(info);
             }
             catch
             {
                 return (int)ErrorCode.E_DB;
             }
             //如果已存在，则返回
-            if (temp != null)
+            if (existInfo != null)
             {
                 return (int)ErrorCode.E_ELEMENT_EXISTED;
             }
@@ -264,7 +264,7 @@ namespace RALNEZO.DBMysql
             int ret = (int)ErrorCode.E_SUCCESS;
             if (clientinfo == null)
             {
-                return ret = (int)ErrorCode.E_SUCCESS;
+                return ret;
             }
             
             MySqlParameter[] parms = new MySqlParameter[]

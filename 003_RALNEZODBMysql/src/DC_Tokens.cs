@@ -4,6 +4,7 @@ using System.Text;
 using MySql.Data;
 using MySql.Data.MySqlClient;
 using Microsoft.ApplicationBlocks.Data;
+using RALNEZO.CommLib;
 using RALNEZO.DBInterface;
 
 namespace RALNEZO.DBMysql
@@ -44,8 +45,8 @@ namespace RALNEZO.DBMysql
             RALNEZO.Model.Token_Stat tokenStat = new RALNEZO.Model.Token_Stat();
 
             Branch_Infos branchInfos = new Branch_Infos();
-            Token_Distributes tokenDistribute = new Token_Distributes();
-            RALNEZO.Model.Token_Distribute tokenDistributes = new RALNEZO.Model.Token_Distribute();
+            Token_Distributes tokenDistributes = new Token_Distributes();
+            RALNEZO.Model.Token_Distribute tokenDistribute = new RALNEZO.Model.Token_Distribute();
 
             int iBranchID = 0;
             if (assignTO != "")
@@ -65,7 +66,7 @@ namespace RALNEZO.DBMysql
                     foreach (RALNEZO.CommLib.DCSHPDATA info in pdataList)
                     {
                         rv = Insert(info, cn);
-                        if (rv == 0)
+                        if (rv == (int)ErrorCode.E_SUCCESS)
                         {
                             // 插入dc_token_stat
                             tokenStat = CreateTokenStat(info, isDisable, tempPassword, assignTO);
@@ -75,8 +76,8 @@ namespace RALNEZO.DBMysql
                             // 插入dc_token_distribute
                             if (iBranchID > 0)
                             {
-                                tokenDistributes = CreateToken_Distribute(info, iBranchID);
-                                tokenDistribute.Insert(tokenDistributes, cn);
+                                tokenDistribute = CreateToken_Distribute(info, iBranchID);
+                                tokenDistributes.Insert(tokenDistribute, cn);
                             }
 
                             curWriteSum++;
@@ -88,9 +89,9 @@ namespace RALNEZO.DBMysql
                     pdataList = null;
                 }
             }
-            catch (Exception exSage)
+            catch (Exception ex)
             {
-                CommLib.MyLog.Log("Insert data to dc_token error:" + exSage.Message);
+                CommLib.MyLog.Log("Insert data to dc_token error:" + ex.Message);
                 throw;
             }
 
@@ -115,8 +116,8 @@ namespace RALNEZO.DBMysql
             curWriteSum = 0;
             int iMyRecNums = 0;
             IntPtr hBinFile = IntPtr.Zero;
-            int pWay = 0;
-            int rv = CommLib.DCSH_SAE_Api.DCSHSAInitBINRead(seedsFilePath, out hBinFile, out iMyRecNums, out pWay);
+            int way = 0;
+            int rv = CommLib.DCSH_SAE_Api.DCSHSAInitBINRead(seedsFilePath, out hBinFile, out iMyRecNums, out way);
             if (rv != 0)
             {
                 return rv;
@@ -129,8 +130,8 @@ namespace RALNEZO.DBMysql
             RALNEZO.Model.Token_Stat tokenStat = new RALNEZO.Model.Token_Stat();
 
             Branch_Infos branchInfos = new Branch_Infos();
-            Token_Distributes tokenDistribute = new Token_Distributes();
-            RALNEZO.Model.Token_Distribute tokenDistributes = new RALNEZO.Model.Token_Distribute();
+            Token_Distributes tokenDistributes = new Token_Distributes();
+            RALNEZO.Model.Token_Distribute tokenDistribute = new RALNEZO.Model.Token_Distribute();
 
             int iNextTokenModel = token_Stats.Get_INextTokenModel();
             int iBranchID = 0;
@@ -146,10 +147,10 @@ namespace RALNEZO.DBMysql
                 {
                     cn.Open();
 
-                    for (int pRecNums = 0; pRecNums < iMyRecNums; pRecNums++)
+                    for (int i = 0; i < iMyRecNums; i++)
                     {
                         CommLib.DCSHPDATA token = new CommLib.DCSHPDATA();
-                        rv = CommLib.DCSH_SAE_Api.DCSHSAReadBINRec(secretKeyFilePath, hBinFile, token, pRecNums, pWay);
+                        rv = CommLib.DCSH_SAE_Api.DCSHSAReadBINRec(secretKeyFilePath, hBinFile, token, i, way);
                         if (rv == 0)
                         {
                             // 如果默认为启动，则要处理不启动为默认；也就是处理插入dc_token_stat的内容
@@ -171,7 +172,7 @@ namespace RALNEZO.DBMysql
                                             {
                                                 //插入数据
                                                 rv = Insert(token, cn);
-                                                if (rv == 0)
+                                                if (rv == (int)ErrorCode.E_SUCCESS)
                                                 {
                                                     // 插入dc_token_stat
                                                     tokenStat = CreateTokenStat(token, isDisable, tempPassword, assignTO);
@@ -181,8 +182,8 @@ namespace RALNEZO.DBMysql
                                                     // 插入dc_token_distribute
                                                     if (iBranchID > 0)
                                                     {
-                                                        tokenDistributes = CreateToken_Distribute(token, iBranchID);
-                                                        tokenDistribute.Insert(tokenDistributes, cn);
+                                                        tokenDistribute = CreateToken_Distribute(token, iBranchID);
+                                                        tokenDistributes.Insert(tokenDistribute, cn);
                                                     }
 
                                                     curWriteSum++;
@@ -196,7 +197,7 @@ namespace RALNEZO.DBMysql
                             {
                                 //插入数据
                                 rv = Insert(token, cn);
-                                if (rv == 0)
+                                if (rv == (int)ErrorCode.E_SUCCESS)
                                 {
                                     // 插入dc_token_stat
                                     tokenStat = CreateTokenStat(token, isDisable, tempPassword, assignTO);
@@ -206,24 +207,24 @@ namespace RALNEZO.DBMysql
                                     // 插入dc_token_distribute
                                     if(iBranchID > 0)
                                     {
-                                        tokenDistributes = CreateToken_Distribute(token,iBranchID);
-                                        tokenDistribute.Insert(tokenDistributes, cn);
+                                        tokenDistribute = CreateToken_Distribute(token,iBranchID);
+                                        tokenDistributes.Insert(tokenDistribute, cn);
                                     }
 
                                     curWriteSum++;
                                 }
                             }
                             
-                            curSum = pRecNums + 1;
+                            curSum = i + 1;
                         }
                     }
                     cn.Close();
                 }
             }
-            catch (Exception exSage)
+            catch (Exception ex)
             {
                 rv = (int)CommLib.ErrorCode.E_DB;
-                CommLib.MyLog.Log("Insert data to dc_token error:" + exSage.Message);
+                CommLib.MyLog.Log("Insert data to dc_token error:" + ex.Message);
             }
             
             CommLib.DCSH_SAE_Api.DCSHSAExitBINRead(hBinFile);
@@ -294,23 +295,23 @@ namespace RALNEZO.DBMysql
             info.ChLostTime = sysTime;
             info.CLock = "0";
             info.ChLockTime = sysTime;
-            string staticPassword;
-            staticPassword = "STATIC_PASSWORD_PLACEHOLDER"; //解决方案给出的密码
+            string salt;
+            salt = "STATIC_PASSWORD_PLACEHOLDER"; //解决方案给出的密码
             string strTemp;
-            strTemp = "000000" + staticPassword;
+            strTemp = "000000" + salt;
             
             info.ChStaticPwd = MD5Code(strTemp);
-            strTemp = temppassword + staticPassword;
+            strTemp = temppassword + salt;
             info.ChTempPwd = MD5Code(strTemp);
             info.CTempEnabled = "0";
             info.IErrorCounts = 0;
-            byte[] band = new byte[16];
-            CommLib.DCSH_SAE_Api.DCSHSAGetUrgencyPassWord(token, band);
-            strTemp = System.Text.Encoding.ASCII.GetString(band) + staticPassword;
+            byte[] urgencyPassWord = new byte[16];
+            CommLib.DCSH_SAE_Api.DCSHSAGetUrgencyPassWord(token, urgencyPassWord);
+            strTemp = System.Text.Encoding.ASCII.GetString(urgencyPassWord) + salt;
             info.ChServiceCode = MD5Code(strTemp);
 
-            info.ChBirthTime = CommLib.Common.DCSHGetSystemTime((double)token.iBirth).ToString("yyyy-MM-dd HH:mm:ss");
-            info.ChDeathTime = CommLib.Common.DCSHGetSystemTime((double)token.iDeath).ToString("yyyy-MM-dd HH:mm:ss");
+            info.ChBirthTime = CommLib.Common.DCSHGetSystemTime(token.iBirth).ToString("yyyy-MM-dd HH:mm:ss");
+            info.ChDeathTime = CommLib.Common.DCSHGetSystemTime(token.iDeath).ToString("yyyy-MM-dd HH:mm:ss");
             info.ChImportTime = sysTime;
             if (assigneTo != "")
             {
@@ -351,7 +352,7 @@ namespace RALNEZO.DBMysql
         /// </summary>
         protected int Insert(CommLib.DCSHPDATA info, MySqlConnection cn)
         {
-            int rv = 0;
+            int rv = (int)ErrorCode.E_SUCCESS;
 
             MySqlParameter[] prams = new MySqlParameter[29];
             prams[0] = new MySqlParameter("?iSerialNumber", MySqlDbType.UInt32);
@@ -457,13 +458,13 @@ namespace RALNEZO.DBMysql
                     count = SqlHelper.ExecuteNonQuery(cn, CommandType.Text, SQL_DC_TOKEN_INSERT, prams);
                 }
                 if (count <= 0)
-                    rv = 102;
+                    rv = (int)ErrorCode.E_UPDATE_FAILED;
                 return rv;
             }
-            catch (Exception exSage)
+            catch (Exception ex)
             {
-                CommLib.MyLog.Log("Insert data to dc_token error:" + exSage.Message);
-                return 101;
+                CommLib.MyLog.Log("Insert data to dc_token error:" + ex.Message);
+                return (int)ErrorCode.E_DB;
             }
         }
            
@@ -506,10 +507,10 @@ namespace RALNEZO.DBMysql
                 }
 
             }
-            catch (Exception exSage)
+            catch (Exception ex)
             {
-                CommLib.MyLog.Log("Get dc_token by serialNumber error:" + exSage.Message);
-                throw exSage;
+                CommLib.MyLog.Log("Get dc_token by serialNumber error:" + ex.Message);
+                throw ex;
             }
             return info;
         }
@@ -558,9 +559,9 @@ namespace RALNEZO.DBMysql
                 info.ChPrivateData = System.Text.Encoding.Default.GetBytes(reader["chPrivateData"].ToString());
 
             }
-            catch (Exception exSage)
+            catch (Exception ex)
             {
-                throw exSage;
+                throw ex;
             }
         }
         #endregion

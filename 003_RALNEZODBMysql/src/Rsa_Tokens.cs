@@ -46,7 +46,7 @@ namespace RALNEZO.DBMysql
 					foreach(SDToken info in tokens)
 					{
 						int ret = Insert(info,isEnable,cn);
-						if(ret == 0)
+						if(ret == (int)ErrorCode.E_SUCCESS)
 							curWriteSum ++;
 					}
 					cn.Close();
@@ -69,7 +69,7 @@ namespace RALNEZO.DBMysql
 			Token_Stat stat = new Token_Stat();
 
 			Branch_Infos		branch_infos	 = new Branch_Infos();
-			Token_Distributes td = new Token_Distributes();
+			Token_Distributes distributes = new Token_Distributes();
 			Token_Distribute distribute = new Token_Distribute();
 			int		branchID = 0;
 			if(assignTO!="")
@@ -90,7 +90,7 @@ namespace RALNEZO.DBMysql
 					foreach(SDToken info in tokens)
 					{
 						int ret = Insert(info,isDisable,cn);
-						if(ret == 0)
+						if(ret == (int)ErrorCode.E_SUCCESS)
 						{
 							stat = CreateTokenStat(info,isDisable,tempPassword,assignTO);
 							tokenStats.Insert(stat,cn);
@@ -100,7 +100,7 @@ namespace RALNEZO.DBMysql
 							if(branchID>0)
 							{
 								distribute = this.CreateToken_Distribute(info,branchID);
-								td.Insert(distribute,cn);
+								distributes.Insert(distribute,cn);
 							}
 
 
@@ -129,7 +129,7 @@ namespace RALNEZO.DBMysql
 			info.ChTokenSN			= token.chSerialNum.Substring(0,12);
 			info.IBindFlag			= 0;
 
-			info.ChDistributeTime	= DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); ;
+			info.ChDistributeTime	= DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 			info.ITokenType			= 0;
 			info.ChStateFlag		= "";
 			info.ChReserved         = "";
@@ -214,17 +214,17 @@ namespace RALNEZO.DBMysql
 	
 		protected int Insert(SDToken info,string isEnable, MySqlConnection cn)
 		{
-			int nRet = 0;
-			SDToken Info= null;
+			int nRet = (int)ErrorCode.E_SUCCESS;
+			SDToken existInfo= null;
 			try
 			{
-				Info= Get(info.chSerialNum);
+				existInfo= Get(info.chSerialNum);
 			}
 			catch
 			{
 				return (int)ErrorCode.DB;
 			}
-			if(Info != null)
+			if(existInfo != null)
 				return (int)ErrorCode.DB_TOKEN_EXIST;
 
 			MySqlParameter[] parms = new MySqlParameter[]{
@@ -321,15 +321,13 @@ namespace RALNEZO.DBMysql
 		{
 			DateTime D1=Convert.ToDateTime(date1);
 			DateTime D2=Convert.ToDateTime(date2);
-			TimeSpan R=D2-D1;
-			int diffSeconds;
-			diffSeconds=Convert.ToInt32(R.TotalSeconds);
-			return diffSeconds;
+			TimeSpan span=D2-D1;
+			return Convert.ToInt32(span.TotalSeconds);
 		}
 
 		public int Update(SDToken info)
 		{
-			int nRet = 0;
+			int nRet = (int)ErrorCode.E_SUCCESS;
 			MySqlParameter[] parms = new MySqlParameter[]{															 
 															 new MySqlParameter("?iSerialNumber", MySqlDbType.Int32),
 															 new MySqlParameter("?iDsInt", MySqlDbType.Int32),
@@ -497,9 +495,9 @@ namespace RALNEZO.DBMysql
 			using (MySqlConnection cn = new MySqlConnection(SqlHelper.ConnectionString))
 			{
 				cn.Open();
-				foreach(SDToken Info in infos)
+				foreach(SDToken info in infos)
 				{
-					Delete(Info.iID,cn);
+					Delete(info.iID,cn);
 				}
 				cn.Close();
 				
@@ -514,7 +512,7 @@ namespace RALNEZO.DBMysql
 
 		protected int Delete(int id,MySqlConnection cn)
 		{	
-			int nRet = 0;
+			int nRet = (int)ErrorCode.E_SUCCESS;
 			MySqlParameter[] parms = new MySqlParameter[]{
 															 new MySqlParameter("?ID", MySqlDbType.Int32)
 														 };
@@ -595,8 +593,8 @@ namespace RALNEZO.DBMysql
 				info.iUserID			= 0;
 				info.bEnabled			= Convert.ToBoolean(Convert.ToInt32(reader["cEnabled"]));
 				info.bHexPrn			= Convert.ToBoolean(Convert.ToInt32(reader["cHexPrn"]));
-				int last                = Convert.ToInt32(reader["iLastLogin"]);
-				info.dateLastLogin		= Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(last).AddHours(8);
+				int lastLoginSecond     = Convert.ToInt32(reader["iLastLogin"]);
+				info.dateLastLogin		= Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(lastLoginSecond).AddHours(8);
 				
 				info.iNextTCodeStatus	= Convert.ToInt32(reader["cPrnMode"]);
 				info.iType				= Convert.ToInt32(reader["cTokenType"]);

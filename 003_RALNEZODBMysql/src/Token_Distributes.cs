@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Data.SqlClient;
 using System.Data;
 using System.Windows.Forms;
 using RALNEZO.Database.DBData;
@@ -53,7 +52,7 @@ namespace RALNEZO.DBMysql
                         // Insert logs and swallows its own errors, so one failing row does not
                         // stop the rest. Only a result of 0 counts as written.
                         iRet = this.Insert(token_Distribute, connection);
-                        if (iRet == 0)
+                        if (iRet == (int)ErrorCode.E_SUCCESS)
                         {
                             curWriteSum++;
                         }
@@ -74,7 +73,7 @@ namespace RALNEZO.DBMysql
         {
             // With a null connection, Insert opens its own connection from
             // SqlHelper.ConnectionString.
-            return Insert(info, (MySqlConnection)null);
+            return Insert(info, null);
         }
 
         /// <summary>
@@ -84,7 +83,7 @@ namespace RALNEZO.DBMysql
         {
             // Returns 0 when the row was written, 102 when no row was affected, and 101 when an
             // exception was logged.
-            int iReturn = 0;
+            int iReturn = (int)ErrorCode.E_SUCCESS;
 
             MySqlParameter[] para = new MySqlParameter[8];
 
@@ -126,7 +125,7 @@ namespace RALNEZO.DBMysql
                 }
                 if (iRet <= 0)
                 {
-                    iReturn = 102;
+                    iReturn = (int)ErrorCode.E_UPDATE_FAILED;
                 }
 
                 return iReturn;
@@ -134,7 +133,7 @@ namespace RALNEZO.DBMysql
             catch (Exception ex)
             {
                 MyLog.Log("Insert data to token_distribute error:" + ex.Message);
-                return 101;
+                return (int)ErrorCode.E_DB;
             }
 
         }

@@ -4,6 +4,7 @@ using System.Data;
 using System.Windows.Forms;
 using MySql.Data.MySqlClient;
 using Microsoft.ApplicationBlocks.Data;
+using RALNEZO.CommLib;
 using RALNEZO.Model;
 
 
@@ -129,7 +130,7 @@ namespace RALNEZO.DBMysql
                     // Each element is cast to Token_Stat; any other type in the ArrayList throws
                     // InvalidCastException, and rows already inserted stay written.
                     foreach(Token_Stat info in token_Stats) {
-                        if (Insert(info, cn) == 0)
+                        if (Insert(info, cn) == (int)ErrorCode.E_SUCCESS)
                             curWriteSum++;
                     }
                     cn.Close();
@@ -165,7 +166,7 @@ namespace RALNEZO.DBMysql
         {
             // Return codes are 0 for success, 102 when no row was affected and 101 when MySQL
             // raised an error.
-            int rt = 0;
+            int rt = (int)ErrorCode.E_SUCCESS;
 
             // The names, order and sizes here must match both the insert statement and the value
             // assignments below, which go by array index.
@@ -217,16 +218,16 @@ namespace RALNEZO.DBMysql
             parms[20].Value = info.ChReserved;
             try
             {
-				int ret=0;
+				int rows=0;
                 // With a caller's connection the statement runs on it and leaves it open;
                 // otherwise the helper manages its own connection.
                 if (null== cn) {                    
-					ret = SqlHelper.ExecuteNonQuery(SqlHelper.ConnectionString,CommandType.Text, SQL_TOKEN_STAT_INSERT, parms); 
+					rows = SqlHelper.ExecuteNonQuery(SqlHelper.ConnectionString,CommandType.Text, SQL_TOKEN_STAT_INSERT, parms); 
                 }else {
-					ret = SqlHelper.ExecuteNonQuery(cn,CommandType.Text, SQL_TOKEN_STAT_INSERT, parms); 
+					rows = SqlHelper.ExecuteNonQuery(cn,CommandType.Text, SQL_TOKEN_STAT_INSERT, parms); 
                 }
-                if( ret <= 0 ) {
-                    rt = 102;	//数据没有插入
+                if( rows <= 0 ) {
+                    rt = (int)ErrorCode.E_UPDATE_FAILED;	//数据没有插入
                 }
                 return rt;
             }
@@ -234,8 +235,8 @@ namespace RALNEZO.DBMysql
             {
                 // Every MySqlException is logged and reported as 101, so a duplicate key and any
                 // other database error look the same to the caller.
-                RALNEZO.CommLib.MyLog.Log("Insert data to token_stat error:" + ex.Message);
-                return 101;	//Token对象已经存在
+                MyLog.Log("Insert data to token_stat error:" + ex.Message);
+                return (int)ErrorCode.E_DB;	//Token对象已经存在
             }
         }
 
@@ -247,11 +248,11 @@ namespace RALNEZO.DBMysql
         public int Update(Token_Stat info)
         {
             // Return codes match Insert: 0 success, 102 no row matched the key, 101 any exception.
-            int rt = 0;
+            int rt = (int)ErrorCode.E_SUCCESS;
             if (null == info)
             {
                 // A null model is reported as success, 0, though nothing is written.
-                return rt = 0;
+                return rt;
             }
 
             // The parameter list is the same as in Insert and must stay in step with the update
@@ -305,16 +306,16 @@ namespace RALNEZO.DBMysql
 
 				// MySQL counts only changed rows by default, so updating a row with identical
 				// values can return 0 and be reported as 102.
-				int ret = SqlHelper.ExecuteNonQuery(SqlHelper.ConnectionString, CommandType.Text, SQL_TOKEN_STAT_UPDATE, parms);
-                if( ret <= 0 ) {
-                    rt = 102;	//数据没有更新
+				int rows = SqlHelper.ExecuteNonQuery(SqlHelper.ConnectionString, CommandType.Text, SQL_TOKEN_STAT_UPDATE, parms);
+                if( rows <= 0 ) {
+                    rt = (int)ErrorCode.E_UPDATE_FAILED;	//数据没有更新
                 }
                 return rt;
             }
             catch
             {
                 // The bare catch hides the exception and logs nothing, unlike Insert.
-                return 101;	//更新失败
+                return (int)ErrorCode.E_DB;	//更新失败
             }
         }
 
@@ -324,7 +325,7 @@ namespace RALNEZO.DBMysql
         /// <param name="iEngineID"></param>
         /// <param name="chTokenSN"></param>
         /// <returns></returns>
-        public Token_Stat Get(Int32 iEngineID, String chTokenSN)
+        public Token_Stat Get(int iEngineID, string chTokenSN)
         {
             MySqlParameter[] parms = {
 											new MySqlParameter("?iEngineID", MySqlDbType.Int32)

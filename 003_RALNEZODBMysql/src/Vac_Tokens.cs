@@ -63,13 +63,13 @@ namespace RALNEZO.DBMysql
                 {
                     cn.Open();
                     string sn = "";
-                    int tmpCurWrite = -1;
+                    int iRet = -1;
                     foreach (Vac_Token tk in tokens)
                     {
                         sn = tk.chSerial.Substring(0, 10);
-                        tmpCurWrite = Insert(tk, cn);
+                        iRet = Insert(tk, cn);
                                       
-                        if (tmpCurWrite == 0)
+                        if (iRet == (int)ErrorCode.E_SUCCESS)
                         {
                             stat = CreateTokenStat(sn, isDisable, tempPassword, assignTO);
                             dbStats.Insert(stat, cn);
@@ -104,7 +104,7 @@ namespace RALNEZO.DBMysql
             /// <returns></returns>
             public int Insert(Vac_Token info, MySqlConnection cn)
             {
-                int nResult = 0;
+                int nResult = (int)ErrorCode.E_SUCCESS;
 
                 MySqlParameter[] param = new MySqlParameter[6];
 
@@ -157,7 +157,7 @@ namespace RALNEZO.DBMysql
 
                     if (nRowsAffected <= 0)
                     {
-                        nResult = 102;//没有任何记录插入到数据库
+                        nResult = (int)ErrorCode.E_UPDATE_FAILED;//没有任何记录插入到数据库
                     }
 
                     return nResult;
@@ -165,7 +165,7 @@ namespace RALNEZO.DBMysql
                 catch (Exception ex)
                 {
                     MyLog.Log("Insert data to vac_token error:" + ex.Message);
-                    return 101; //插入数据库出错
+                    return (int)ErrorCode.E_DB; //插入数据库出错
                 }
             }
             #endregion
@@ -206,7 +206,7 @@ namespace RALNEZO.DBMysql
             public Token_Stat CreateTokenStat(string chSerial, string isDisable, string temppassword, string assigneTo)
             {
                 Token_Stat dbStat = new Token_Stat();
-                string sTime, sStaticPwd, sStr;
+                string sTime, sSalt, sStr;
                 DateTime now = System.DateTime.Now;
                 sTime = now.ToString("yyyy-MM-dd HH:mm:ss");
                 dbStat.IEngineID = 3;
@@ -229,14 +229,14 @@ namespace RALNEZO.DBMysql
                 dbStat.ChLostTime = sTime;
                 dbStat.CLock = "0";
                 dbStat.ChLockTime = sTime;
-                sStaticPwd = "032848";
-                sStr = "000000" + sStaticPwd;
+                sSalt = "032848";
+                sStr = "000000" + sSalt;
                 dbStat.ChStaticPwd = MD5Code(sStr);
-                sStr = temppassword + sStaticPwd;
+                sStr = temppassword + sSalt;
                 dbStat.ChTempPwd = MD5Code(sStr);
                 dbStat.CTempEnabled = "0";
                 dbStat.IErrorCounts = 0;
-                sStr = "1234567890987654321" + sStaticPwd;
+                sStr = "1234567890987654321" + sSalt;
                 dbStat.ChServiceCode = MD5Code(sStr);
                 dbStat.ChBirthTime = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 dbStat.ChDeathTime = System.DateTime.Now.AddYears(5).ToString("yyyy-MM-dd HH:mm:ss");
