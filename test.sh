@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Builds the solution and runs the tests. Starts a local MariaDB for the MySQL back end on 127.0.0.1
 # (port RALNEZO_DB_PORT, 3307 by default) with lower_case_table_names=1 when none answers there, and loads
-# 003_RALNEZODBMysql/sql/schema.sql into a fresh database "ralnezo".
+# RALNEZODBMysql/sql/schema.sql into a fresh database "ralnezo".
 set -euo pipefail
 cd "$(dirname "$0")"
 port=${RALNEZO_DB_PORT:-3307}
@@ -21,7 +21,7 @@ fi
 mariadb -S "$sock" -uroot -e "drop database if exists ralnezo; create database ralnezo;
 	create user if not exists 'ralnezo'@'127.0.0.1' identified by 'ralnezo';
 	grant all on ralnezo.* to 'ralnezo'@'127.0.0.1';"
-mariadb -S "$sock" -uroot ralnezo < 003_RALNEZODBMysql/sql/schema.sql
+mariadb -S "$sock" -uroot ralnezo < RALNEZODBMysql/sql/schema.sql
 
 export RALNEZO_MYSQL="Server=127.0.0.1;Port=$port;Database=ralnezo;Uid=ralnezo;Pwd=ralnezo;SslMode=None"
 dotnet build RALNEZO.slnx
