@@ -4,6 +4,7 @@ using System.Data.OracleClient;
 using Microsoft.ApplicationBlocks.Data.Oracle;
 using System.Windows.Forms;
 
+using RALNEZO.CommLib;
 using RALNEZO.Model;
 using RALNEZO.DBInterface;
 
@@ -41,7 +42,7 @@ namespace RALNEZO.DBOracle
                     // it.
                     foreach (Client_Info info in client_Infos)
                     {
-                        if (Insert(info, cn) == 0)
+                        if (Insert(info, cn) == (int)ErrorCode.E_SUCCESS)
                             curWriteSum++;
                     }
                     cn.Close();
@@ -91,7 +92,7 @@ namespace RALNEZO.DBOracle
 		/// <returns>错误代码</returns>
 		protected int Insert(Client_Info info ,OracleConnection cn)
 		{
-			int result=0;
+			int result=(int)ErrorCode.E_SUCCESS;
 
 			// The existence check goes through Get, which always opens its own connection and
 			// never uses cn. The check therefore runs apart from the batch connection; its
@@ -103,13 +104,13 @@ namespace RALNEZO.DBOracle
 			}
 			catch
 			{
-				return 101; // 操作数据库失败
+				return (int)ErrorCode.E_DB; // 操作数据库失败
 			}
 			if( client_info != null)
 			{
 				// 103 is returned before any SQL insert, so a duplicate chClientID never reaches
 				// the database.
-				return 103; // 记录已经存在
+				return (int)ErrorCode.E_ELEMENT_EXISTED; // 记录已经存在
 			}
 
             // The order must match the column list in SQL_CLIENT_INFO_INSERT, because the values
@@ -195,13 +196,13 @@ namespace RALNEZO.DBOracle
 				// An exception is reported as 101 instead.
 				if(rows <=0)
 				{
-					result = 102; // 记录添加失败（数据表发生变化）
+					result = (int)ErrorCode.E_UPDATE_FAILED; // 记录添加失败（数据表发生变化）
 				}
 			}
 			catch
 			{
 				// The exception is swallowed, so callers only see 101 and never learn the cause.
-				result = 101; // 操作数据库失败（可能意外发生，原因不明）
+				result = (int)ErrorCode.E_DB; // 操作数据库失败（可能意外发生，原因不明）
 			}
 			
 			return result;
@@ -285,12 +286,12 @@ namespace RALNEZO.DBOracle
 		/// <returns>错误代码</returns>
         public int Delete(Client_Info clientinfo)
 		{
-			int result = 0;
+			int result = (int)ErrorCode.E_SUCCESS;
 
 			if(clientinfo == null)
 			{
 				// A null argument returns 0, the same code as a successful delete.
-				return result = 0;
+				return result;
 			}
 			
 			OracleParameter[] oraclePara =new OracleParameter[]{
@@ -304,12 +305,12 @@ namespace RALNEZO.DBOracle
 				// Deleting an ID that does not exist affects zero rows and returns 102.
 				if(rows <=0)
 				{
-					result = 102; 
+					result = (int)ErrorCode.E_UPDATE_FAILED; 
 				}
 			}
 			catch
 			{
-				result = 101;
+				result = (int)ErrorCode.E_DB;
 			}
 			return result;
 		}

@@ -120,15 +120,15 @@ namespace RALNEZO.DBOracle
                 return;
             }
             curWriteSum = 0;
-            Token_Stats stateCls = new Token_Stats();
+            Token_Stats tokenStats = new Token_Stats();
             Model.Token_Stat tokenStat = new Token_Stat();
-            RALNEZO.DBOracle.Branch_Infos bhCls = new Branch_Infos();
-            RALNEZO.DBOracle.Token_Distributes tokenDtCls = new Token_Distributes();
-            Model.Token_Distribute tokenDt = new Token_Distribute();
-            int iBhID = 0;
+            Branch_Infos branchInfos = new Branch_Infos();
+            Token_Distributes tokenDistributes = new Token_Distributes();
+            Model.Token_Distribute tokenDistribute = new Token_Distribute();
+            int iBranchID = 0;
             if (assignTO != "")
             {
-                iBhID = bhCls.Get(assignTO);
+                iBranchID = branchInfos.Get(assignTO);
             }
             curWriteSum = 0;
             try
@@ -140,14 +140,14 @@ namespace RALNEZO.DBOracle
                     foreach (RALNEZO.CommLib.DCSHPDATA info in pdataList)
                     {
                         iRet = Insert(info, cn);
-                        if (iRet == 0)
+                        if (iRet == (int)ErrorCode.E_SUCCESS)
                         {
                             tokenStat = CreateTokenStat(info, isDisable,tempPassword,assignTO);
-                            stateCls.Insert(tokenStat,cn);
-                            if (iBhID > 0)
+                            tokenStats.Insert(tokenStat,cn);
+                            if (iBranchID > 0)
                             {
-                                tokenDt = CreateToken_Distribute(info, iBhID);
-                                tokenDtCls.Insert(tokenDt, cn);
+                                tokenDistribute = CreateToken_Distribute(info, iBranchID);
+                                tokenDistributes.Insert(tokenDistribute, cn);
                             }
                             curWriteSum++;
                         }
@@ -175,22 +175,22 @@ namespace RALNEZO.DBOracle
             curSum = 0;
             curWriteSum = 0;
             int iNumberRec = 0;
-            IntPtr apdata_file;
-            int iTransact_TYpe = 0;
-            int ret = RALNEZO.CommLib.DCSH_SAE_Api.DCSHSAInitBINRead(seedsFilePath, out apdata_file, out iNumberRec, out iTransact_TYpe);
+            IntPtr hBinFile;
+            int way = 0;
+            int ret = RALNEZO.CommLib.DCSH_SAE_Api.DCSHSAInitBINRead(seedsFilePath, out hBinFile, out iNumberRec, out way);
             if (ret == 0)
             {
                 totalSum = iNumberRec;//导入信息成功，种子id数量总数
-                Token_Stats stateCls = new Token_Stats();
+                Token_Stats tokenStats = new Token_Stats();
                 Model.Token_Stat tokenStat = new Token_Stat();
-                RALNEZO.DBOracle.Branch_Infos bhCls = new Branch_Infos();
-                RALNEZO.DBOracle.Token_Distributes tokenDtCls = new Token_Distributes();
-                Model.Token_Distribute tokenDt = new Token_Distribute();
-                int iNextTokenModel = stateCls.Get_INextTokenModel();
-                int iBhID = 0;
+                Branch_Infos branchInfos = new Branch_Infos();
+                Token_Distributes tokenDistributes = new Token_Distributes();
+                Model.Token_Distribute tokenDistribute = new Token_Distribute();
+                int iNextTokenModel = tokenStats.Get_INextTokenModel();
+                int iBranchID = 0;
                 if (assignTO != "")
                 {
-                    iBhID = bhCls.Get(assignTO);
+                    iBranchID = branchInfos.Get(assignTO);
                 }
                 curWriteSum = 0;
                 try
@@ -201,8 +201,7 @@ namespace RALNEZO.DBOracle
                         for (int i = 0; i < iNumberRec; i++)
                         {
                             DCSHPDATA item = new DCSHPDATA();
-                            RALNEZO.Model.DC_Token info = new DC_Token();
-                            ret = RALNEZO.CommLib.DCSH_SAE_Api.DCSHSAReadBINRec(secretKeyFilePath, apdata_file, item, i, iTransact_TYpe);
+                            ret = RALNEZO.CommLib.DCSH_SAE_Api.DCSHSAReadBINRec(secretKeyFilePath, hBinFile, item, i, way);
                             if (ret == 0)
                             {
                                 if (isDisable == "1")
@@ -221,14 +220,14 @@ namespace RALNEZO.DBOracle
                                                 if (ret == 0)
                                                 {
                                                     int iRet = Insert(item,cn);
-                                                    if (iRet == 0)
+                                                    if (iRet == (int)ErrorCode.E_SUCCESS)
                                                     {
                                                         tokenStat = CreateTokenStat(item, isDisable,tempPassword,assignTO);
-                                                        stateCls.Insert(tokenStat,cn);
-                                                        if (iBhID > 0)
+                                                        tokenStats.Insert(tokenStat,cn);
+                                                        if (iBranchID > 0)
                                                         {
-                                                            tokenDt = CreateToken_Distribute(item, iBhID);
-                                                            tokenDtCls.Insert(tokenDt,cn);
+                                                            tokenDistribute = CreateToken_Distribute(item, iBranchID);
+                                                            tokenDistributes.Insert(tokenDistribute,cn);
                                                         }
                                                         curWriteSum++;//写入数据库数量
                                                     }
@@ -241,14 +240,14 @@ namespace RALNEZO.DBOracle
                                 else
                                 {
                                     int iRet = Insert(item,cn);
-                                    if (iRet == 0)
+                                    if (iRet == (int)ErrorCode.E_SUCCESS)
                                     {
                                         tokenStat = CreateTokenStat(item, isDisable, tempPassword, assignTO);
-                                        stateCls.Insert(tokenStat, cn);
-                                        if (iBhID > 0)
+                                        tokenStats.Insert(tokenStat, cn);
+                                        if (iBranchID > 0)
                                         {
-                                            tokenDt = CreateToken_Distribute(item, iBhID);
-                                            tokenDtCls.Insert(tokenDt, cn);
+                                            tokenDistribute = CreateToken_Distribute(item, iBranchID);
+                                            tokenDistributes.Insert(tokenDistribute, cn);
                                         }
                                         curWriteSum++;//写入数据库数量
                                     }
@@ -267,7 +266,7 @@ namespace RALNEZO.DBOracle
                     RALNEZO.CommLib.MyLog.Log("Insert data to dc_token error:" + err.Message);
                 }
                 
-                RALNEZO.CommLib.DCSH_SAE_Api.DCSHSAExitBINRead(apdata_file);
+                RALNEZO.CommLib.DCSH_SAE_Api.DCSHSAExitBINRead(hBinFile);
             }
             return ret;
         }
@@ -310,7 +309,7 @@ namespace RALNEZO.DBOracle
         {
             Model.Token_Stat stat = new Token_Stat();
             string strDateTime;
-            string IM,temp1;
+            string salt,cryptText;
             byte[] password;
 
             DateTime beijingNow = System.DateTime.Now;
@@ -348,21 +347,21 @@ namespace RALNEZO.DBOracle
             stat.CLock = "0";                    // Unit status
             stat.ChLockTime = strDateTime;
 
-            IM = "032848";
-            temp1 = "000000" + IM;
+            salt = "032848";
+            cryptText = "000000" + salt;
 
-            stat.ChStaticPwd = MD5Code(temp1);
+            stat.ChStaticPwd = MD5Code(cryptText);
 
-            temp1 = temppassword + IM;
-            stat.ChTempPwd = MD5Code(temp1);
+            cryptText = temppassword + salt;
+            stat.ChTempPwd = MD5Code(cryptText);
             stat.CTempEnabled = "0";
 
             stat.IErrorCounts = 0;
             
             password = new byte[16];
             RALNEZO.CommLib.DCSH_SAE_Api.DCSHSAGetUrgencyPassWord(token, password);//按照动态口令卡种子的专属算法获得密码
-            temp1 = System.Text.Encoding.ASCII.GetString(password) + IM;//两个字符串把它们连接在一起
-            stat.ChServiceCode = MD5Code(temp1);//进行MD5编码 -- 动态口令卡终端PIN码
+            cryptText = System.Text.Encoding.ASCII.GetString(password) + salt;//两个字符串把它们连接在一起
+            stat.ChServiceCode = MD5Code(cryptText);//进行MD5编码 -- 动态口令卡终端PIN码
 
             stat.ChBirthTime = RALNEZO.CommLib.Common.DCSHGetSystemTime(token.iBirth).ToString("yyyy-MM-dd HH:mm:ss");
             stat.ChDeathTime = RALNEZO.CommLib.Common.DCSHGetSystemTime(token.iDeath).ToString("yyyy-MM-dd HH:mm:ss");
@@ -392,9 +391,9 @@ namespace RALNEZO.DBOracle
             TempByte = md5.ComputeHash(TempByte);
 
             System.Text.StringBuilder TempString = new System.Text.StringBuilder();
-            foreach (byte Single in TempByte)
+            foreach (byte b in TempByte)
             {
-                TempString.AppendFormat("{0:x2}", Single);
+                TempString.AppendFormat("{0:x2}", b);
             }
 
             return TempString.ToString().ToUpper();//缺省-大写
@@ -411,7 +410,7 @@ namespace RALNEZO.DBOracle
         }
         protected int Insert(DCSHPDATA info, OracleConnection cn)
         {
-            int iRet = 0;
+            int iRet = (int)ErrorCode.E_SUCCESS;
             OracleParameter[] parms = new OracleParameter[]{
 
                 new OracleParameter("iSerialNumber",OracleType.UInt32),
@@ -497,7 +496,7 @@ namespace RALNEZO.DBOracle
 
                     if (iRowCount <= 0)
                     {
-                        iRet=102;//插入行失败
+                        iRet=(int)ErrorCode.E_UPDATE_FAILED;//插入行失败
                     }
 
                     return iRet;
@@ -506,7 +505,7 @@ namespace RALNEZO.DBOracle
             catch (System.Exception err)
             {
                 RALNEZO.CommLib.MyLog.Log("Insert data to dc_token error" + err.Message);
-                return 101;
+                return (int)ErrorCode.E_DB;
             }
         }
         public static string CharToString(char c)

@@ -35,7 +35,6 @@ namespace RALNEZO.DBOracle
 			parm[0].Value = chEngineName;
 
 			DataSet ds = new DataSet();
-			DataTable dt = new DataTable();
 			
 			try
 			{

@@ -54,7 +54,7 @@ namespace RALNEZO.DBOracle
 					foreach(SDToken info in tokens)
 					{						
 						int result = Insert(info,isEnable,cn);
-						if(0 == result)
+						if((int)ErrorCode.E_SUCCESS == result)
 							curWriteSum++;
 					}
 					cn.Close();
@@ -70,11 +70,11 @@ namespace RALNEZO.DBOracle
 		}
         public void BatchInsert1(ArrayList tokens, string tempPassword,string isDisable,string assignTO, ref int curWriteSum)
         {
-            Token_Stats tokenstat = new Token_Stats();
-            Token_Stat token_stat = new Token_Stat();
+            Token_Stats tokenStats = new Token_Stats();
+            Token_Stat tokenStat = new Token_Stat();
             Branch_Infos branchInfo = new Branch_Infos();
-            Token_Distributes token_distribute = new Token_Distributes();
-            Token_Distribute token_distri = new Token_Distribute();
+            Token_Distributes tokenDistributes = new Token_Distributes();
+            Token_Distribute tokenDistribute = new Token_Distribute();
             int intBranchID = 0;
             if (assignTO != "")
                 intBranchID = branchInfo.Get(assignTO);
@@ -91,15 +91,15 @@ namespace RALNEZO.DBOracle
                     foreach (SDToken info in tokens)
                     {
                         int result = Insert(info, isDisable, cn);
-                        if (0 == result)
+                        if ((int)ErrorCode.E_SUCCESS == result)
                         {
 
-                            token_stat = CreateTokenStat(info,isDisable,tempPassword,assignTO);
-                            tokenstat.Insert(token_stat, cn);
+                            tokenStat = CreateTokenStat(info,isDisable,tempPassword,assignTO);
+                            tokenStats.Insert(tokenStat, cn);
                             if (intBranchID > 0)
                             {
-                                 token_distri = CreateToken_Distribute(info,intBranchID);
-                                 token_distribute.Insert(token_distri, cn);
+                                 tokenDistribute = CreateToken_Distribute(info,intBranchID);
+                                 tokenDistributes.Insert(tokenDistribute, cn);
                             }
                             curWriteSum++;
                         }
@@ -133,7 +133,7 @@ namespace RALNEZO.DBOracle
         public Token_Stat CreateTokenStat(SDToken token, string isDisable, string temppassword, string assignTo)
         {
             Token_Stat model = new Token_Stat();
-            string currTime, defaultPwd, tempPassword;
+            string currTime, salt, cryptText;
             DateTime nowtime = System.DateTime.Now;
             currTime = nowtime.ToString("yyyy-MM-dd HH:mm:ss");
             model.IEngineID = 2;
@@ -155,18 +155,18 @@ namespace RALNEZO.DBOracle
             model.CLock = "0";
             model.ChLockTime = currTime;
             //-Password
-            defaultPwd = "032848";
+            salt = "032848";
             //-Password1
-            tempPassword = "000000" + defaultPwd;
-            model.ChStaticPwd = MD5Code(tempPassword);
+            cryptText = "000000" + salt;
+            model.ChStaticPwd = MD5Code(cryptText);
             //-TempPwd
-            tempPassword = temppassword + defaultPwd;
-            model.ChTempPwd = MD5Code(tempPassword);
+            cryptText = temppassword + salt;
+            model.ChTempPwd = MD5Code(cryptText);
             model.CTempEnabled = "0";
             model.IErrorCounts = 0;
             //-ServiceCode
-            tempPassword = @"1234567890987654321" + defaultPwd;
-            model.ChServiceCode = MD5Code(tempPassword);
+            cryptText = @"1234567890987654321" + salt;
+            model.ChServiceCode = MD5Code(cryptText);
             //-Birth
             model.ChBirthTime = token.dateBirth.AddHours(-8).ToString("yyyy-MM-dd HH:mm:ss");
             //-Death
@@ -202,7 +202,7 @@ namespace RALNEZO.DBOracle
 
         protected int Insert(SDToken info, string isEnable, OracleConnection cn)
 		{
-			int result = 0;
+			int result = (int)ErrorCode.E_SUCCESS;
 			OracleParameter[] parameters = new OracleParameter[25];
 
 			parameters[0] =	new OracleParameter("iSerialNumber", OracleType.Int32);
@@ -312,12 +312,11 @@ namespace RALNEZO.DBOracle
             DateTime dt1 = Convert.ToDateTime(date1);
             DateTime dt2 = Convert.ToDateTime(date2);
             TimeSpan ts =dt2 - dt1;
-            int seconds = Convert.ToInt32(ts.TotalSeconds);
-            return seconds;
+            return Convert.ToInt32(ts.TotalSeconds);
         }
 		public int Update(SDToken info)
 		{
-			int result = 0;
+			int result = (int)ErrorCode.E_SUCCESS;
 			OracleParameter[] parameters = new OracleParameter[25];
 
 			parameters[0] =	new OracleParameter("iSerialNumber", OracleType.Int32);
@@ -526,7 +525,7 @@ namespace RALNEZO.DBOracle
 
         protected int Delete(int id, OracleConnection cn)
 		{
-			int result = 0;
+			int result = (int)ErrorCode.E_SUCCESS;
 			OracleParameter[] parameters = new OracleParameter[1];
 			parameters[0] =	new OracleParameter("ID", OracleType.Int32);
 			parameters[0].Value = id;

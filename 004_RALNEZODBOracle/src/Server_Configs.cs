@@ -4,6 +4,7 @@ using System.Data.OracleClient;
 using Microsoft.ApplicationBlocks.Data.Oracle;
 using System.Windows.Forms;
 
+using RALNEZO.CommLib;
 using RALNEZO.Model;
 using RALNEZO.DBInterface;
 
@@ -39,11 +40,11 @@ namespace RALNEZO.DBOracle
 		{
             // Codes: 0 means success, 151 means a null argument, 102 means no row was updated, and
             // 101 means a database exception.
-            int result = 0;
+            int result = (int)ErrorCode.E_SUCCESS;
 
             if (info == null)
             {
-                return 151;
+                return (int)ErrorCode.E_PARAM_NULL;
             }
 
             OracleParameter[] parameterValues =
@@ -69,12 +70,12 @@ namespace RALNEZO.DBOracle
                 int rows = SqlHelper.ExecuteNonQuery(SqlHelper.ConnectionString, CommandType.Text, SQL_SERVER_CONFIG_UPDATE,  parameterValues);
                 if (rows <= 0)
                 {
-                    result = 102; // 记录更新失败（数据表发生变化）
+                    result = (int)ErrorCode.E_UPDATE_FAILED; // 记录更新失败（数据表发生变化）
                 }
 			}
 			catch
 			{
-                result = 101; // 未知的原因导致操作数据库失败
+                result = (int)ErrorCode.E_DB; // 未知的原因导致操作数据库失败
 			}
             return result;
 		}

@@ -49,7 +49,7 @@ namespace RALNEZO.DBOracle
 						iResult = Insert ( tmpToken,cn );
 						// Insert returns 0 only when at least one row was written. Codes 101 and
 						// 102 are not counted but do not stop the loop.
-						if ( iResult == 0 )
+						if ( iResult == (int)ErrorCode.E_SUCCESS )
 						{
 							curWriteSum += 1;
 						}
@@ -83,7 +83,7 @@ namespace RALNEZO.DBOracle
 		/// </summary>
 		public int Insert ( Token_Distribute info,OracleConnection cn )
 		{
-			int iInsertAnswer = 0;
+			int iInsertAnswer = (int)ErrorCode.E_SUCCESS;
 			// The parameter names must match the :name placeholders in
 			// SQL_TOKEN_DISTRIBUTE_INSERT.
 			OracleParameter[]parm=new OracleParameter[8];
@@ -105,25 +105,25 @@ namespace RALNEZO.DBOracle
 			parm[7].Value=info.ChReserved;
 			try
 			{
-				Int32 a = 0;
+				int rows = 0;
 				if (cn == null)
 				{
-					a = SqlHelper.ExecuteNonQuery(
+					rows = SqlHelper.ExecuteNonQuery(
 						SqlHelper.ConnectionString, 
 						CommandType.Text, SQL_TOKEN_DISTRIBUTE_INSERT, parm);
 				}
 				else
 				{
-					a = SqlHelper.ExecuteNonQuery(
+					rows = SqlHelper.ExecuteNonQuery(
 						cn,
 						CommandType.Text, SQL_TOKEN_DISTRIBUTE_INSERT, parm);
 				}
 			
 				// A statement that runs but affects no rows is reported as 102, kept apart from
 				// 101, which means an exception.
-				if(a <= 0)
+				if(rows <= 0)
 				{
-					iInsertAnswer = 102;
+					iInsertAnswer = (int)ErrorCode.E_UPDATE_FAILED;
 				}
 				return iInsertAnswer;
 			}
@@ -131,7 +131,7 @@ namespace RALNEZO.DBOracle
 			{
 				MyLog.Log("Insert data to token_distribute error"+sqlE.Message);
 				// Every exception, not only Oracle ones, maps to 101 after being logged.
-				return 101;//硬件错误
+				return (int)ErrorCode.E_DB;//硬件错误
 			}
 		}//end of Insert.
 

@@ -50,7 +50,7 @@ namespace RALNEZO.DBOracle
 					cn.Open();
 					foreach(Token_Stat tmpToken in token_Stats)
 					{
-						if ( Insert( tmpToken,cn ) == 0 )
+						if ( Insert( tmpToken,cn ) == (int)ErrorCode.E_SUCCESS )
 							curWriteSum += 1;
 					}
 					cn.Close();
@@ -86,20 +86,20 @@ namespace RALNEZO.DBOracle
 		/// </summary>
 		public int Insert( Token_Stat info,OracleConnection cn )   
 		{
-			int iInsertAnswer = 0;
+			int iInsertAnswer = (int)ErrorCode.E_SUCCESS;
 			// Get throws on database errors; such an exception is returned as 101.
-			Token_Stat tmpToken = null;
+			Token_Stat existInfo = null;
 			try
 			{
-				tmpToken = this.Get( info.IEngineID, info.ChTokenSN );
+				existInfo = this.Get( info.IEngineID, info.ChTokenSN );
 			}
 			catch
 			{
-				return 101;
+				return (int)ErrorCode.E_DB;
 			}
-			if ( tmpToken != null )
+			if ( existInfo != null )
 			{
-				return 103;
+				return (int)ErrorCode.E_ELEMENT_EXISTED;
 			}
 			// Twenty-one parameters, in the same names as the columns listed in
 			// SQL_TOKEN_STAT_INSERT.
@@ -149,30 +149,30 @@ namespace RALNEZO.DBOracle
 			parm[20].Value = info.ChReserved;
 			try
 			{
-				int a = 0;
+				int rows = 0;
 				if (cn == null)
 				{
-					a = SqlHelper.ExecuteNonQuery(
+					rows = SqlHelper.ExecuteNonQuery(
 						SqlHelper.ConnectionString, 
 						CommandType.Text, SQL_TOKEN_STAT_INSERT, parm);
 				}
 				else
 				{
-					a = SqlHelper.ExecuteNonQuery(
+					rows = SqlHelper.ExecuteNonQuery(
 						cn,
 						CommandType.Text, SQL_TOKEN_STAT_INSERT, parm);
 				}
 
-				if(a <= 0)
+				if(rows <= 0)
 				{
-					iInsertAnswer = 102;
+					iInsertAnswer = (int)ErrorCode.E_UPDATE_FAILED;
 				}
 				return iInsertAnswer;
 			}
 			catch 
 			{
 				// A bare catch maps every exception to 101 without logging it.
-				return 101;//硬件错误
+				return (int)ErrorCode.E_DB;//硬件错误
 			}
 		}//end of Insert.
 
@@ -183,10 +183,10 @@ namespace RALNEZO.DBOracle
 		/// <returns>返回0表示成功，返回102表示未更新，返回101表示出错</returns>
 		public int Update(Token_Stat info)
 		{
-			int iResult = 0;
+			int iResult = (int)ErrorCode.E_SUCCESS;
 			if ( info == null )
 			{
-				return iResult = 0;
+				return iResult;
 			}
 			OracleParameter[]parm=new OracleParameter[21];
 			parm[0] = new OracleParameter("iEngineID", OracleType.Int32	);
@@ -241,13 +241,13 @@ namespace RALNEZO.DBOracle
 				// 102.
 				if(iRowNumber <= 0)
 				{
-					iResult = 102;
+					iResult = (int)ErrorCode.E_UPDATE_FAILED;
 				}
 				return iResult;
 			}
 			catch 
 			{
-				return 101;//硬件错误
+				return (int)ErrorCode.E_DB;//硬件错误
 			}
 		}//end of Update.
 
