@@ -21,7 +21,6 @@ namespace RALNEZO.DBSqlServer
             param[0] = new SqlParameter("@chBranchName", SqlDbType.NVarChar, 50);
             param[0].Value = chBranchName;
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
             try
             {
                 ds = SqlHelper.ExecuteDataset(SqlHelper.ConnectionString, CommandType.Text, SQL_BRANCH_INFO_GET_BY_NAME, param);

@@ -264,7 +264,7 @@ namespace RALNEZO.DBSqlServer
             int result = (int)ErrorCode.E_SUCCESS;
             if (clientinfo == null)
             {
-                return result = (int)ErrorCode.E_SUCCESS;
+                return result;
             }
 
             SqlParameter[] parameters = new SqlParameter[1];
@@ -279,7 +279,7 @@ namespace RALNEZO.DBSqlServer
                 }
                 return result;
             }
-            catch (Exception e)
+            catch
             {
                 return (int)ErrorCode.E_DB;
             }

@@ -48,7 +48,7 @@ namespace RALNEZO.DBSqlServer
                         //insert into db
                         int res;
                         res = Insert(token, cnn);
-                        if (res == 0)
+                        if (res == (int)ErrorCode.E_SUCCESS)
                         {
                             //T_Token_Stats
                             tokenStat = CreateTokenStat(token, isDisable, tempPassword, assignTO);
@@ -86,13 +86,13 @@ namespace RALNEZO.DBSqlServer
 
             int iTotalNumDataRecs = 0;  //种子文件中记录总数,该参数为输出参数
             IntPtr ImportFileHandle;    //句柄,该参数为输出参数
-            int dwCreatePRNCount;       //程序新生成的伪随机码个数，该参数为输出参数
+            int way;                    //种子文件的读取方式，该参数为输出参数
 
             int res;
             res = DCSH_SAE_Api.DCSHSAInitBINRead(seedsFilePath,      
                                                  out ImportFileHandle,
                                                  out iTotalNumDataRecs,
-                                                 out dwCreatePRNCount);
+                                                 out way);
             if (res == 0)
             {
                 //导入令牌
@@ -124,12 +124,11 @@ namespace RALNEZO.DBSqlServer
                         {
                             //get token from file
                             DCSHPDATA token = new DCSHPDATA();
-                            DC_Token dcToken = new DC_Token();
                             res = DCSH_SAE_Api.DCSHSAReadBINRec(secretKeyFilePath,
                                                                  ImportFileHandle,
                                                                  token,
                                                                  i,
-                                                                 dwCreatePRNCount);
+                                                                 way);
                             if (res == 0)
                             {
                                 if (isDisable == "1") //创建令牌指定令牌在创建时是否停用
@@ -150,7 +149,7 @@ namespace RALNEZO.DBSqlServer
                                                     //insert into db
                                                     int resInsert;
                                                     resInsert = Insert(token, cnn);
-                                                    if (resInsert == 0)
+                                                    if (resInsert == (int)ErrorCode.E_SUCCESS)
                                                     {
                                                         //T_Token_Stats
                                                         tokenStat = CreateTokenStat(token, isDisable, tempPassword, assignTO);
@@ -175,7 +174,7 @@ namespace RALNEZO.DBSqlServer
                                 {
                                     int resInsert;
                                     resInsert = Insert(token, cnn);
-                                    if (resInsert == 0)
+                                    if (resInsert == (int)ErrorCode.E_SUCCESS)
                                     {
                                         //T_Token_Stats
                                         tokenStat = CreateTokenStat(token, isDisable, tempPassword,assignTO);
@@ -288,8 +287,8 @@ namespace RALNEZO.DBSqlServer
             tokenStat.IErrorCounts = 0;
 
             DCSH_SAE_Api.DCSHSAGetUrgencyPassWord(token, szServiceCode);
-            string serivCode = System.Text.Encoding.ASCII.GetString(szServiceCode) + salt;
-            tokenStat.ChServiceCode = MD5Code(serivCode);                                    //服务代码
+            string serviceCode = System.Text.Encoding.ASCII.GetString(szServiceCode) + salt;
+            tokenStat.ChServiceCode = MD5Code(serviceCode);                                    //服务代码
 
             tokenStat.ChBirthTime = Common.DCSHGetSystemTime(token.iBirth).ToString("yyyy-MM-dd HH:mm:ss");        //生成时间
             tokenStat.ChDeathTime = Common.DCSHGetSystemTime(token.iDeath).ToString("yyyy-MM-dd HH:mm:ss");        //失效时间
@@ -331,7 +330,7 @@ namespace RALNEZO.DBSqlServer
 
         protected int Insert(DCSHPDATA info,SqlConnection cn)
         {
-            int res = 0;
+            int res = (int)ErrorCode.E_SUCCESS;
             SqlParameter[] param = new SqlParameter[29];
 
             param[0] = new SqlParameter("@iSerialNumber", System.Data.SqlDbType.BigInt);
@@ -425,26 +424,26 @@ namespace RALNEZO.DBSqlServer
           
             try
             {
-                int i = 0;
+                int rows = 0;
                 if (cn == null)
                 {
-                     i = SqlHelper.ExecuteNonQuery(SqlHelper.ConnectionString, CommandType.Text, SQL_DC_TOKEN_INSERT, param);
+                     rows = SqlHelper.ExecuteNonQuery(SqlHelper.ConnectionString, CommandType.Text, SQL_DC_TOKEN_INSERT, param);
                 }
                 else
                 {
-                     i = SqlHelper.ExecuteNonQuery(cn, CommandType.Text, SQL_DC_TOKEN_INSERT, param);
+                     rows = SqlHelper.ExecuteNonQuery(cn, CommandType.Text, SQL_DC_TOKEN_INSERT, param);
                 }
 
-                if (i <= 0)
+                if (rows <= 0)
                 {
-                    res = 102;
+                    res = (int)ErrorCode.E_UPDATE_FAILED;
                 }
                 return res;
             }
             catch (Exception e)
             {
                 MyLog.Log("Insert data to dc_token error:" + e.Message);
-                return 101;
+                return (int)ErrorCode.E_DB;
             }   
         }
 
@@ -459,7 +458,7 @@ namespace RALNEZO.DBSqlServer
             SqlParameter[] param = new SqlParameter[1];
             param[0] = new SqlParameter("@iSerialNumber", SqlDbType.BigInt);
             param[0].Value = id;
-            DC_Token tmp = null;
+            DC_Token dcToken = null;
             try
             {
                 using (SqlDataReader reader = SqlHelper.ExecuteReader(SqlHelper.ConnectionString, CommandType.Text, SQL_DC_TOKEN_GET_BY_ID, param))
@@ -467,8 +466,8 @@ namespace RALNEZO.DBSqlServer
                     if (reader.Read())
                     {
 
-                        tmp = new DC_Token();
-                        CommonGet(tmp, reader);
+                        dcToken = new DC_Token();
+                        CommonGet(dcToken, reader);
                     }
                     reader.Close();
                 }
@@ -478,7 +477,7 @@ namespace RALNEZO.DBSqlServer
                 MyLog.Log("Get dc_token by serialNumber error:" + e.Message);
                 throw e;
             }
-            return tmp;
+            return dcToken;
         }
 
         public static void CommonGet(DC_Token info, SqlDataReader reader)

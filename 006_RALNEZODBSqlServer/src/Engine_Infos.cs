@@ -37,7 +37,6 @@ namespace RALNEZO.DBSqlServer
             tmpParameters[0].Value = chEngineName;
 
             DataSet tmpDataSet = new DataSet();
-            DataTable tmpDataInstance = new DataTable();
             try
             {
                 tmpDataSet = SqlHelper.ExecuteDataset(SqlHelper.ConnectionString, CommandType.Text, SQL_ENGINE_INFO_GET_BY_NAME, tmpParameters);

@@ -35,7 +35,7 @@ namespace RALNEZO.DBSqlServer
           cn.Open();
           foreach (SDToken token in tokens)
           {
-            if (this.Insert(token, isEnable, cn) == 0)
+            if (this.Insert(token, isEnable, cn) == (int)ErrorCode.E_SUCCESS)
               ++curWriteSum;
           }
           cn.Close();
@@ -52,8 +52,8 @@ namespace RALNEZO.DBSqlServer
       Token_Stats tokenStats = new Token_Stats();
       RALNEZO.Model.Token_Stat infoStat = new RALNEZO.Model.Token_Stat();
       Branch_Infos branchInfos = new Branch_Infos();
-      Token_Distributes tokenDistribute = new Token_Distributes();
-      RALNEZO.Model.Token_Distribute tokenDist = new RALNEZO.Model.Token_Distribute();
+      Token_Distributes tokenDistributes = new Token_Distributes();
+      RALNEZO.Model.Token_Distribute tokenDistribute = new RALNEZO.Model.Token_Distribute();
       int iBranchID = 0;
       if (assignTO != "")
         iBranchID = branchInfos.Get(assignTO);
@@ -67,14 +67,14 @@ namespace RALNEZO.DBSqlServer
           cn.Open();
           foreach (SDToken token in tokens)
           {
-            if (this.Insert(token, isDisable, cn) == 0)
+            if (this.Insert(token, isDisable, cn) == (int)ErrorCode.E_SUCCESS)
             {
               infoStat = this.CreateTokenStat(token, isDisable, tempPassword, assignTO);
               tokenStats.Insert(infoStat, cn);
               if (iBranchID > 0)
               {
-                tokenDist = this.CreateToken_Distribute(token, iBranchID);
-                tokenDistribute.Insert(tokenDist, cn);
+                tokenDistribute = this.CreateToken_Distribute(token, iBranchID);
+                tokenDistributes.Insert(tokenDistribute, cn);
               }
               ++curWriteSum;
             }
@@ -107,33 +107,33 @@ namespace RALNEZO.DBSqlServer
     public RALNEZO.Model.Token_Stat CreateTokenStat(SDToken token, string isDisable, string temppassword, string assignTo)
     {
       RALNEZO.Model.Token_Stat token_Stat = new RALNEZO.Model.Token_Stat();
-      string str1 = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+      string currentTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
       token_Stat.IEngineID = 2;
       token_Stat.ChTokenSN = token.chSerialNum.Substring(0, 12);
       token_Stat.ITokenType = 0;
       token_Stat.CDestroyed = "0";
-      token_Stat.ChDestroyedTime = str1;
+      token_Stat.ChDestroyedTime = currentTime;
       if (isDisable == "1")
         token_Stat.CDisabled = "0";
       else
         token_Stat.CDisabled = "1";
-      token_Stat.ChDisabledTime = str1;
+      token_Stat.ChDisabledTime = currentTime;
       token_Stat.CLost = "0";
-      token_Stat.ChLostTime = str1;
+      token_Stat.ChLostTime = currentTime;
       token_Stat.CLock = "0";
-      token_Stat.ChLockTime = str1;
-      string str2 = "032848";
-      string CryptText1 = "000000" + str2;
-      token_Stat.ChStaticPwd = Rsa_Tokens.MD5Code(CryptText1);
-      string CryptText2 = temppassword + str2;
-      token_Stat.ChTempPwd = Rsa_Tokens.MD5Code(CryptText2);
+      token_Stat.ChLockTime = currentTime;
+      string salt = "032848";
+      string staticPwdText = "000000" + salt;
+      token_Stat.ChStaticPwd = Rsa_Tokens.MD5Code(staticPwdText);
+      string tempPwdText = temppassword + salt;
+      token_Stat.ChTempPwd = Rsa_Tokens.MD5Code(tempPwdText);
       token_Stat.CTempEnabled = "0";
       token_Stat.IErrorCounts = 0;
-      string CryptText3 = "1234567890987654321" + str2;
-      token_Stat.ChServiceCode = Rsa_Tokens.MD5Code(CryptText3);
+      string serviceCodeText = "1234567890987654321" + salt;
+      token_Stat.ChServiceCode = Rsa_Tokens.MD5Code(serviceCodeText);
       token_Stat.ChBirthTime = token.dateBirth.AddHours(-8.0).ToString("yyyy-MM-dd HH:mm:ss");
       token_Stat.ChDeathTime = token.dateDeath.AddHours(-8.0).ToString("yyyy-MM-dd HH:mm:ss");
-      token_Stat.ChImportTime = str1;
+      token_Stat.ChImportTime = currentTime;
       if (assignTo != "")
         token_Stat.ChReserved = "1";
       else
@@ -143,18 +143,18 @@ namespace RALNEZO.DBSqlServer
 
     public static string MD5Code(string CryptText)
     {
-      HashAlgorithm hashAlgorithm = (HashAlgorithm) new MD5CryptoServiceProvider();
+      HashAlgorithm hashAlgorithm = new MD5CryptoServiceProvider();
       byte[] bytes = Encoding.Default.GetBytes(CryptText);
       byte[] hash = hashAlgorithm.ComputeHash(bytes);
       StringBuilder stringBuilder = new StringBuilder();
       foreach (byte num in hash)
-        stringBuilder.AppendFormat("{0:x2}", (object) num);
+        stringBuilder.AppendFormat("{0:x2}", num);
       return stringBuilder.ToString().ToUpper();
     }
 
     public int Insert(SDToken info)
     {
-      return this.Insert(info, "0", (SqlConnection) null);
+      return this.Insert(info, "0", null);
     }
 
     protected int Insert(SDToken info, string isEnable, SqlConnection cn)
@@ -166,92 +166,82 @@ namespace RALNEZO.DBSqlServer
       }
       catch
       {
-        return 101;
+        return (int)ErrorCode.E_DB;
       }
       if (existing != null)
-        return 103;
+        return (int)ErrorCode.E_ELEMENT_EXISTED;
       SqlParameter[] parameterValues = new SqlParameter[25];
       parameterValues[0] = new SqlParameter("@iSerialNumber", SqlDbType.Int);
-      parameterValues[0].Value = (object) Convert.ToInt32(info.chSerialNum);
+      parameterValues[0].Value = Convert.ToInt32(info.chSerialNum);
       parameterValues[1] = new SqlParameter("@iDsInt", SqlDbType.Int);
-      parameterValues[1].Value = (object) 60;
+      parameterValues[1].Value = 60;
       parameterValues[2] = new SqlParameter("@iLastLogin", SqlDbType.Int);
-      parameterValues[2].Value = (object) 0;
+      parameterValues[2].Value = 0;
       parameterValues[3] = new SqlParameter("@iLenPrn", SqlDbType.Int);
-      parameterValues[3].Value = (object) 6;
+      parameterValues[3].Value = 6;
       parameterValues[4] = new SqlParameter("@iBirth", SqlDbType.Int);
-      SqlParameter sqlParameter1 = parameterValues[4];
-      string start1 = "1986-01-01 00:00:00";
-      DateTime dateBirth = info.dateBirth;
-      string end1 = dateBirth.AddHours(-8.0).ToString();
-      int seconds1 = this.getSeconds(start1, end1);
-      sqlParameter1.Value = (object) seconds1;
+      parameterValues[4].Value = this.getSeconds("1986-01-01 00:00:00", info.dateBirth.AddHours(-8.0).ToString());
       parameterValues[5] = new SqlParameter("@iDeath", SqlDbType.Int);
-      SqlParameter sqlParameter2 = parameterValues[5];
-      string start2 = "1986-01-01 00:00:00";
-      DateTime dateDeath = info.dateDeath;
-      string end2 = dateDeath.AddHours(-8.0).ToString();
-      int seconds2 = this.getSeconds(start2, end2);
-      sqlParameter2.Value = (object) seconds2;
+      parameterValues[5].Value = this.getSeconds("1986-01-01 00:00:00", info.dateDeath.AddHours(-8.0).ToString());
       parameterValues[6] = new SqlParameter("@chReserved", SqlDbType.NVarChar, 12);
-      parameterValues[6].Value = (object) "";
+      parameterValues[6].Value = "";
       parameterValues[7] = new SqlParameter("@chLoginID", SqlDbType.NVarChar, 49);
       if (isEnable == "1")
-        parameterValues[7].Value = (object) "2";
+        parameterValues[7].Value = "2";
       else
-        parameterValues[7].Value = (object) "";
+        parameterValues[7].Value = "";
       parameterValues[8] = new SqlParameter("@chUserName", SqlDbType.NVarChar, 25);
       if (isEnable == "1")
-        parameterValues[8].Value = (object) "rsa";
+        parameterValues[8].Value = "rsa";
       else
-        parameterValues[8].Value = (object) "";
+        parameterValues[8].Value = "";
       parameterValues[9] = new SqlParameter("@cHexPrn", SqlDbType.NVarChar, 1);
-      parameterValues[9].Value = (object) "0";
+      parameterValues[9].Value = "0";
       parameterValues[10] = new SqlParameter("@cPcard", SqlDbType.NVarChar, 1);
-      parameterValues[10].Value = (object) "0";
+      parameterValues[10].Value = "0";
       parameterValues[11] = new SqlParameter("@cNewPin", SqlDbType.NVarChar, 1);
-      parameterValues[11].Value = (object) "1";
+      parameterValues[11].Value = "1";
       parameterValues[12] = new SqlParameter("@cEnabled", SqlDbType.NVarChar, 1);
       if (isEnable == "1")
-        parameterValues[12].Value = (object) "1";
+        parameterValues[12].Value = "1";
       else
-        parameterValues[12].Value = (object) "0";
+        parameterValues[12].Value = "0";
       parameterValues[13] = new SqlParameter("@cAssigned", SqlDbType.NVarChar, 1);
-      parameterValues[13].Value = (object) "0";
+      parameterValues[13].Value = "0";
       parameterValues[14] = new SqlParameter("@cTokenType", SqlDbType.NVarChar, 1);
-      parameterValues[14].Value = (object) "2";
+      parameterValues[14].Value = "2";
       parameterValues[15] = new SqlParameter("@cPrnMode", SqlDbType.NVarChar, 1);
-      parameterValues[15].Value = (object) "0";
+      parameterValues[15].Value = "0";
       parameterValues[16] = new SqlParameter("@chPrivateData", SqlDbType.NVarChar, 244);
-      parameterValues[16].Value = (object) info.chSecurityBlock.Substring(0, 244);
+      parameterValues[16].Value = info.chSecurityBlock.Substring(0, 244);
       parameterValues[17] = new SqlParameter("@cDbFormat", SqlDbType.NVarChar, 1);
-      parameterValues[17].Value = (object) "2";
+      parameterValues[17].Value = "2";
       parameterValues[18] = new SqlParameter("@cPinDisabled", SqlDbType.NVarChar, 1);
-      parameterValues[18].Value = (object) "0";
+      parameterValues[18].Value = "0";
       parameterValues[19] = new SqlParameter("@chSerialNumber", SqlDbType.NVarChar, 13);
-      parameterValues[19].Value = (object) info.chSerialNum.Substring(0, 12);
+      parameterValues[19].Value = info.chSerialNum.Substring(0, 12);
       parameterValues[20] = new SqlParameter("@chFirstName", SqlDbType.NVarChar, 50);
-      parameterValues[20].Value = (object) "";
+      parameterValues[20].Value = "";
       parameterValues[21] = new SqlParameter("@iUserIndexInt", SqlDbType.Int);
-      parameterValues[21].Value = (object) 0;
+      parameterValues[21].Value = 0;
       parameterValues[22] = new SqlParameter("@chUserIndexString", SqlDbType.NVarChar, 12);
-      parameterValues[22].Value = (object) "";
+      parameterValues[22].Value = "";
       parameterValues[23] = new SqlParameter("@chDeviceID", SqlDbType.NVarChar, 24);
-      parameterValues[23].Value = (object) "";
+      parameterValues[23].Value = "";
       parameterValues[24] = new SqlParameter("@chNickName", SqlDbType.NVarChar, 24);
-      parameterValues[24].Value = (object) "";
+      parameterValues[24].Value = "";
       try
       {
-        int num;
+        int rows;
         if (cn == null)
-          num = SqlHelper.ExecuteNonQuery(SqlHelper.ConnectionString, CommandType.Text, SQL_TOKEN_INSERT, parameterValues);
+          rows = SqlHelper.ExecuteNonQuery(SqlHelper.ConnectionString, CommandType.Text, SQL_TOKEN_INSERT, parameterValues);
         else
-          num = SqlHelper.ExecuteNonQuery(cn, CommandType.Text, SQL_TOKEN_INSERT, parameterValues);
-        return num <= 0 ? 102 : 0;
+          rows = SqlHelper.ExecuteNonQuery(cn, CommandType.Text, SQL_TOKEN_INSERT, parameterValues);
+        return rows <= 0 ? (int)ErrorCode.E_UPDATE_FAILED : (int)ErrorCode.E_SUCCESS;
       }
       catch (Exception)
       {
-        return 101;
+        return (int)ErrorCode.E_DB;
       }
     }
 
@@ -266,72 +256,62 @@ namespace RALNEZO.DBSqlServer
     {
       SqlParameter[] parameterValues = new SqlParameter[25];
       parameterValues[0] = new SqlParameter("@iSerialNumber", SqlDbType.Int);
-      parameterValues[0].Value = (object) Convert.ToInt32(info.chSerialNum);
+      parameterValues[0].Value = Convert.ToInt32(info.chSerialNum);
       parameterValues[1] = new SqlParameter("@iDsInt", SqlDbType.Int);
-      parameterValues[1].Value = (object) 60;
+      parameterValues[1].Value = 60;
       parameterValues[2] = new SqlParameter("@iLastLogin", SqlDbType.Int);
-      parameterValues[2].Value = (object) 0;
+      parameterValues[2].Value = 0;
       parameterValues[3] = new SqlParameter("@iLenPrn", SqlDbType.Int);
-      parameterValues[3].Value = (object) 6;
+      parameterValues[3].Value = 6;
       parameterValues[4] = new SqlParameter("@iBirth", SqlDbType.Int);
-      SqlParameter sqlParameter1 = parameterValues[4];
-      string start1 = "1986-01-01 00:00:00";
-      DateTime dateBirth = info.dateBirth;
-      string end1 = dateBirth.AddHours(-8.0).ToString();
-      int seconds1 = this.getSeconds(start1, end1);
-      sqlParameter1.Value = (object) seconds1;
+      parameterValues[4].Value = this.getSeconds("1986-01-01 00:00:00", info.dateBirth.AddHours(-8.0).ToString());
       parameterValues[5] = new SqlParameter("@iDeath", SqlDbType.Int);
-      SqlParameter sqlParameter2 = parameterValues[5];
-      string start2 = "1986-01-01 00:00:00";
-      DateTime dateDeath = info.dateDeath;
-      string end2 = dateDeath.AddHours(-8.0).ToString();
-      int seconds2 = this.getSeconds(start2, end2);
-      sqlParameter2.Value = (object) seconds2;
+      parameterValues[5].Value = this.getSeconds("1986-01-01 00:00:00", info.dateDeath.AddHours(-8.0).ToString());
       parameterValues[6] = new SqlParameter("@chReserved", SqlDbType.NVarChar, 12);
-      parameterValues[6].Value = (object) "";
+      parameterValues[6].Value = "";
       parameterValues[7] = new SqlParameter("@chLoginID", SqlDbType.NVarChar, 49);
-      parameterValues[7].Value = (object) "2";
+      parameterValues[7].Value = "2";
       parameterValues[8] = new SqlParameter("@chUserName", SqlDbType.NVarChar, 25);
-      parameterValues[8].Value = (object) "rsa";
+      parameterValues[8].Value = "rsa";
       parameterValues[9] = new SqlParameter("@cHexPrn", SqlDbType.NVarChar, 1);
-      parameterValues[9].Value = (object) "0";
+      parameterValues[9].Value = "0";
       parameterValues[10] = new SqlParameter("@cPcard", SqlDbType.NVarChar, 1);
-      parameterValues[10].Value = (object) "0";
+      parameterValues[10].Value = "0";
       parameterValues[11] = new SqlParameter("@cNewPin", SqlDbType.NVarChar, 1);
-      parameterValues[11].Value = (object) "1";
+      parameterValues[11].Value = "1";
       parameterValues[12] = new SqlParameter("@cEnabled", SqlDbType.NVarChar, 1);
-      parameterValues[12].Value = (object) (info.bEnabled ? "1" : "0");
+      parameterValues[12].Value = (info.bEnabled ? "1" : "0");
       parameterValues[13] = new SqlParameter("@cAssigned", SqlDbType.NVarChar, 1);
-      parameterValues[13].Value = (object) "0";
+      parameterValues[13].Value = "0";
       parameterValues[14] = new SqlParameter("@cTokenType", SqlDbType.NVarChar, 1);
-      parameterValues[14].Value = (object) "2";
+      parameterValues[14].Value = "2";
       parameterValues[15] = new SqlParameter("@cPrnMode", SqlDbType.NVarChar, 1);
-      parameterValues[15].Value = (object) "0";
+      parameterValues[15].Value = "0";
       parameterValues[16] = new SqlParameter("@chPrivateData", SqlDbType.NVarChar, 244);
-      parameterValues[16].Value = (object) info.chSecurityBlock;
+      parameterValues[16].Value = info.chSecurityBlock;
       parameterValues[17] = new SqlParameter("@cDbFormat", SqlDbType.NVarChar, 1);
-      parameterValues[17].Value = (object) "2";
+      parameterValues[17].Value = "2";
       parameterValues[18] = new SqlParameter("@cPinDisabled", SqlDbType.NVarChar, 1);
-      parameterValues[18].Value = (object) "0";
+      parameterValues[18].Value = "0";
       parameterValues[19] = new SqlParameter("@chSerialNumber", SqlDbType.NVarChar, 13);
-      parameterValues[19].Value = (object) info.chSerialNum.Substring(0, 12);
+      parameterValues[19].Value = info.chSerialNum.Substring(0, 12);
       parameterValues[20] = new SqlParameter("@chFirstName", SqlDbType.NVarChar, 50);
-      parameterValues[20].Value = (object) "";
+      parameterValues[20].Value = "";
       parameterValues[21] = new SqlParameter("@iUserIndexInt", SqlDbType.Int);
-      parameterValues[21].Value = (object) 0;
+      parameterValues[21].Value = 0;
       parameterValues[22] = new SqlParameter("@chUserIndexString", SqlDbType.NVarChar, 12);
-      parameterValues[22].Value = (object) "";
+      parameterValues[22].Value = "";
       parameterValues[23] = new SqlParameter("@chDeviceID", SqlDbType.NVarChar, 24);
-      parameterValues[23].Value = (object) "";
+      parameterValues[23].Value = "";
       parameterValues[24] = new SqlParameter("@chNickName", SqlDbType.NVarChar, 24);
-      parameterValues[24].Value = (object) "";
+      parameterValues[24].Value = "";
       try
       {
-        return SqlHelper.ExecuteNonQuery(SqlHelper.ConnectionString, CommandType.Text, SQL_TOKEN_UPDATE, parameterValues) <= 0 ? 102 : 0;
+        return SqlHelper.ExecuteNonQuery(SqlHelper.ConnectionString, CommandType.Text, SQL_TOKEN_UPDATE, parameterValues) <= 0 ? (int)ErrorCode.E_UPDATE_FAILED : (int)ErrorCode.E_SUCCESS;
       }
       catch
       {
-        return 101;
+        return (int)ErrorCode.E_DB;
       }
     }
 
@@ -341,10 +321,10 @@ namespace RALNEZO.DBSqlServer
       {
         new SqlParameter("@ID", SqlDbType.Int)
         {
-          Value = (object) id
+          Value = id
         }
       };
-      SDToken info = (SDToken) null;
+      SDToken info = null;
       try
       {
         using (SqlDataReader reader = SqlHelper.ExecuteReader(SqlHelper.ConnectionString, CommandType.Text, SQL_TOKEN_GET_BY_ID, parameterValues))
@@ -370,10 +350,10 @@ namespace RALNEZO.DBSqlServer
       {
         new SqlParameter("@SerialNum", SqlDbType.NVarChar, 12)
         {
-          Value = (object) tokenSerial.Substring(0, 12)
+          Value = tokenSerial.Substring(0, 12)
         }
       };
-      SDToken info = (SDToken) null;
+      SDToken info = null;
       try
       {
         using (SqlDataReader reader = SqlHelper.ExecuteReader(SqlHelper.ConnectionString, CommandType.Text, SQL_TOKEN_GET_BY_SERIAL, parameterValues))
@@ -399,14 +379,14 @@ namespace RALNEZO.DBSqlServer
       {
         new SqlParameter("@SerialNum1", SqlDbType.NVarChar, 12)
         {
-          Value = (object) Common.FormTokenCode(tokenSerial1)
+          Value = Common.FormTokenCode(tokenSerial1)
         },
         new SqlParameter("@SerialNum2", SqlDbType.NVarChar, 12)
         {
-          Value = (tokenSerial2.Length > 0 ? (object) Common.FormTokenCode(tokenSerial2) : (object) Common.GetMaxTokenCode())
+          Value = (tokenSerial2.Length > 0 ? Common.FormTokenCode(tokenSerial2) : Common.GetMaxTokenCode())
         }
       };
-      ArrayList arrayList = (ArrayList) null;
+      ArrayList arrayList = null;
       try
       {
         using (SqlDataReader reader = SqlHelper.ExecuteReader(SqlHelper.ConnectionString, CommandType.Text, SQL_TOKEN_FROM_TO, parameterValues))
@@ -417,7 +397,7 @@ namespace RALNEZO.DBSqlServer
           {
             SDToken info = new SDToken();
             Rsa_Tokens.CommonGet(info, reader);
-            arrayList.Add((object) info);
+            arrayList.Add(info);
           }
           reader.Close();
         }
@@ -444,7 +424,7 @@ namespace RALNEZO.DBSqlServer
 
     public int Delete(int id)
     {
-      return this.Delete(id, (SqlConnection) null);
+      return this.Delete(id, null);
     }
 
     protected int Delete(int id, SqlConnection cn)
@@ -453,27 +433,27 @@ namespace RALNEZO.DBSqlServer
       {
         new SqlParameter("@ID", SqlDbType.Int)
         {
-          Value = (object) id
+          Value = id
         }
       };
       try
       {
-        int num;
+        int rows;
         if (cn == null)
-          num = SqlHelper.ExecuteNonQuery(SqlHelper.ConnectionString, CommandType.Text, SQL_TOKEN_DELETE, parameterValues);
+          rows = SqlHelper.ExecuteNonQuery(SqlHelper.ConnectionString, CommandType.Text, SQL_TOKEN_DELETE, parameterValues);
         else
-          num = SqlHelper.ExecuteNonQuery(cn, CommandType.Text, SQL_TOKEN_DELETE, parameterValues);
-        return num <= 0 ? 102 : 0;
+          rows = SqlHelper.ExecuteNonQuery(cn, CommandType.Text, SQL_TOKEN_DELETE, parameterValues);
+        return rows <= 0 ? (int)ErrorCode.E_UPDATE_FAILED : (int)ErrorCode.E_SUCCESS;
       }
       catch
       {
-        return 101;
+        return (int)ErrorCode.E_DB;
       }
     }
 
     public ArrayList Gets()
     {
-      ArrayList arrayList = (ArrayList) null;
+      ArrayList arrayList = null;
       try
       {
         using (SqlDataReader reader = SqlHelper.ExecuteReader(SqlHelper.ConnectionString, CommandType.Text, SQL_TOKEN_GETS))
@@ -484,7 +464,7 @@ namespace RALNEZO.DBSqlServer
           {
             SDToken info = new SDToken();
             Rsa_Tokens.CommonGet(info, reader);
-            arrayList.Add((object) info);
+            arrayList.Add(info);
           }
           reader.Close();
         }
@@ -506,8 +486,8 @@ namespace RALNEZO.DBSqlServer
       {
         info.iID = Convert.ToInt32(reader["iID"]);
         info.chSerialNum = reader["chSerialNumber"].ToString();
-        info.dateBirth = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds((double) Convert.ToInt32(reader["iBirth"])).AddHours(8.0);
-        info.dateDeath = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds((double) Convert.ToInt32(reader["iDeath"])).AddHours(8.0);
+        info.dateBirth = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(Convert.ToInt32(reader["iBirth"])).AddHours(8.0);
+        info.dateDeath = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(Convert.ToInt32(reader["iDeath"])).AddHours(8.0);
         info.chNickname = reader["chNickName"].ToString();
         info.iNumDigits = Convert.ToInt32(reader["iLenPrn"]);
         info.btDBFormat = Convert.ToByte(reader["cDbFormat"]);
@@ -519,7 +499,7 @@ namespace RALNEZO.DBSqlServer
         info.iUserID = 0;
         info.bEnabled = Convert.ToBoolean(Convert.ToInt32(reader["cEnabled"]));
         info.bHexPrn = Convert.ToBoolean(Convert.ToInt32(reader["cHexPrn"]));
-        info.dateLastLogin = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds((double) Convert.ToInt32(reader["iLastLogin"])).AddHours(8.0);
+        info.dateLastLogin = Convert.ToDateTime("1986-01-01 00:00:00").AddSeconds(Convert.ToInt32(reader["iLastLogin"])).AddHours(8.0);
         info.iNextTCodeStatus = Convert.ToInt32(reader["cPrnMode"]);
         info.iType = Convert.ToInt32(reader["cTokenType"]);
       }

@@ -60,7 +60,7 @@ namespace RALNEZO.DBSqlServer
         /// <returns></returns>
         public int Insert(Token_Distribute info)
         {
-            return Insert(info, (SqlConnection)(null));
+            return Insert(info, null);
         }
 
         /// <summary>

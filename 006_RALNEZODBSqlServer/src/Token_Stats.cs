@@ -27,8 +27,8 @@ namespace RALNEZO.DBSqlServer
 
         #region IToken_Stats 成员
         /// <summary>
-        /// curWriteSum counts every record handed to Insert, including ones that came back 103 or
-        /// 102. It is the number processed, not the number written. A null list leaves it at 0.
+        /// curWriteSum counts the records Insert wrote; ones that came back 103, 102 or 101 are not
+        /// counted. A null list leaves it at 0.
         /// </summary>
         public void BatchInsert(ArrayList token_Stats, ref int curWriteSum)
         {
@@ -74,7 +74,7 @@ namespace RALNEZO.DBSqlServer
         /// </summary>
         public int Insert(Token_Stat info, SqlConnection cn)
         {
-            int rtnValue = 0;
+            int rtnValue = (int)ErrorCode.E_SUCCESS;
             // The duplicate check always opens its own connection from the connection string, even
             // when cn is given. An exception from this lookup is returned as 101.
             Token_Stat token_Stat = null;
@@ -88,7 +88,7 @@ namespace RALNEZO.DBSqlServer
             }
             if (token_Stat != null)
             {
-                return 103; //主键重复
+                return (int)ErrorCode.E_ELEMENT_EXISTED; //主键重复
             }
 
             // Sizes must match the column widths. With a fixed Size, SqlClient truncates longer
@@ -153,13 +153,13 @@ namespace RALNEZO.DBSqlServer
                 }
                 if (iRet <= 0)
                 {
-                    rtnValue = 102; //插入失败
+                    rtnValue = (int)ErrorCode.E_UPDATE_FAILED; //插入失败
                 }
                 return rtnValue;
             }
             catch
             {
-                return 101; //访问数据库失败
+                return (int)ErrorCode.E_DB; //访问数据库失败
             }
         }
 
@@ -169,10 +169,10 @@ namespace RALNEZO.DBSqlServer
         /// </summary>
         public int Update(Token_Stat info)
         {
-            int rtnValue = 0;
+            int rtnValue = (int)ErrorCode.E_SUCCESS;
             if (info == null)
             {
-                return rtnValue = 0;
+                return rtnValue;
             }
 
             SqlParameter[] sp = new SqlParameter[21];
@@ -228,13 +228,13 @@ namespace RALNEZO.DBSqlServer
                 // row.
                 if (iRet <= 0)
                 {
-                    rtnValue = 102; //更新失败
+                    rtnValue = (int)ErrorCode.E_UPDATE_FAILED; //更新失败
                 }
                 return rtnValue;
             }
             catch
             {
-                return 101; //访问数据库失败
+                return (int)ErrorCode.E_DB; //访问数据库失败
             }
         }
 

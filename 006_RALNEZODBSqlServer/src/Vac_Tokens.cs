@@ -35,17 +35,17 @@ namespace RALNEZO.DBSqlServer
                 return;
             }
 
-            Token_Stats ts = new Token_Stats();
-            Token_Stat tkState = new RALNEZO.Model.Token_Stat();
-            Branch_Infos branch = new Branch_Infos();
-            Token_Distributes tkd = new Token_Distributes();
-            RALNEZO.Model.Token_Distribute td = new RALNEZO.Model.Token_Distribute();
+            Token_Stats tokenStats = new Token_Stats();
+            Token_Stat tokenStat = new RALNEZO.Model.Token_Stat();
+            Branch_Infos branchInfos = new Branch_Infos();
+            Token_Distributes tokenDistributes = new Token_Distributes();
+            RALNEZO.Model.Token_Distribute tokenDistribute = new RALNEZO.Model.Token_Distribute();
 
             // 进行分配操作时，查询出对应的branchId
             int branchId = 0;
             if (assignTO != "")
             {
-                branchId = branch.Get(assignTO);
+                branchId = branchInfos.Get(assignTO);
             }
 
             curWriteSum = 0;
@@ -66,14 +66,14 @@ namespace RALNEZO.DBSqlServer
                         if (iDBInsert == (int)ErrorCode.E_SUCCESS)
                         {
                             //将token_state的值加入数据库
-                            tkState = CreateTokenStat(serial, isDisable, tempPassword, assignTO);
-                            ts.Insert(tkState, cn);
+                            tokenStat = CreateTokenStat(serial, isDisable, tempPassword, assignTO);
+                            tokenStats.Insert(tokenStat, cn);
 
                             //导入后分配token到私有私钥列表
                             if (branchId > 0)
                             {
-                                td = CreateToken_Distribute(serial, branchId);
-                                tkd.Insert(td, cn);
+                                tokenDistribute = CreateToken_Distribute(serial, branchId);
+                                tokenDistributes.Insert(tokenDistribute, cn);
                             }
                             curWriteSum++;
                         }
@@ -178,10 +178,9 @@ namespace RALNEZO.DBSqlServer
         public Token_Stat CreateTokenStat(string chSerial, string isDisable, string temppassword, string assigneTo)
         {
             Token_Stat token_Stat = new Token_Stat();
-            string nowTime, staticpassword, StaticPassword, TempPassword;
+            string nowTime, salt, StaticPassword, TempPassword;
 
-            System.DateTime currentTime = new System.DateTime();
-            currentTime = System.DateTime.Now;
+            System.DateTime currentTime = System.DateTime.Now;
             nowTime = currentTime.ToString("yyyy-MM-dd HH:mm:ss");
 
             token_Stat.IEngineID = 3;
@@ -208,18 +207,18 @@ namespace RALNEZO.DBSqlServer
             token_Stat.CLock = "0";
             token_Stat.ChLockTime = nowTime;
 
-            staticpassword = "032848";
+            salt = "032848";
 
-            StaticPassword = "000000" + staticpassword;
+            StaticPassword = "000000" + salt;
             token_Stat.ChStaticPwd = MD5Code(StaticPassword);
-            TempPassword = temppassword + staticpassword;
+            TempPassword = temppassword + salt;
             token_Stat.ChTempPwd = MD5Code(TempPassword);
 
             token_Stat.CTempEnabled = "0";
             token_Stat.IErrorCounts = 0;
 
             string stServicePass = "1234567890987654321";
-            string ServicePass = stServicePass + staticpassword;
+            string ServicePass = stServicePass + salt;
             token_Stat.ChServiceCode = MD5Code(ServicePass);
 
             token_Stat.ChBirthTime = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
